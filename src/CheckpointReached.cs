@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class CheckpointReached : MonoBehaviour
+{
+    public GameObject checkpointReached;
+
+    private void OnEnable()
+    {
+        Manager<MapManager>.Instance.evtCheckpointPassed += CheckpointPassed;
+    }
+
+    private void CheckpointPassed()
+    {
+        // Only ever shows the notice; nothing in this class hides it.
+        checkpointReached.SetActive(true);
+    }
+}
