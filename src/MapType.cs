@@ -1,0 +1,6 @@
+public enum MapType
+{
+    Desert,
+    City,
+    Snow
+}

@@ -1,0 +1,6 @@
+public enum ShopType
+{
+    CoinsShop,
+    EnergyShop,
+    GemsShop
+}

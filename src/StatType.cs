@@ -1,0 +1,6 @@
+public enum StatType
+{
+    Acceleration,
+    MaxSpeed,
+    Handling
+}

@@ -1,0 +1,186 @@
+// Stand-in for the Unity engine (UnityEngine): plain 2D physics. Axis-aligned boxes and circles,
+// bodies moved by their velocity, overlap casts by layer mask and enter messages.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum ForceMode2D { Force, Impulse }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+        public Vector2 offset;
+        public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
+        internal virtual Rect WorldBox { get { Vector3 p = transform.position; return new Rect(p.x, p.y, 0, 0); } }
+        internal Vector2 Scale { get { Vector3 s = Vector3.one; for (Transform t = transform; t != null; t = t.parent) s = Vector3.Scale(s, t.localScale); return new Vector2(Math.Abs(s.x), Math.Abs(s.y)); } }
+        internal bool Live { get { return !destroyed && enabled && gameObject.activeInHierarchy; } }
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = Vector2.one;
+        internal override Rect WorldBox
+        {
+            get
+            {
+                Vector2 s = Scale, c = (Vector2)transform.position + new Vector2(offset.x * s.x, offset.y * s.y);
+                return new Rect(c.x - size.x * s.x / 2, c.y - size.y * s.y / 2, size.x * s.x, size.y * s.y);
+            }
+        }
+    }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius = 0.5f;
+        internal override Rect WorldBox
+        {
+            get { float r = radius * Scale.x; Vector2 c = (Vector2)transform.position + offset; return new Rect(c.x - r, c.y - r, 2 * r, 2 * r); }
+        }
+    }
+
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity;
+        public float angularVelocity;
+        public float drag;
+        public float angularDrag = 0.05f;
+        public float mass = 1;
+        public float gravityScale;
+        public bool isKinematic;
+        Vector2 _force;
+        float _torque;
+
+        public float rotation
+        {
+            get { return transform.eulerAngles.z; }
+            set { transform.eulerAngles = new Vector3(0, 0, value); }
+        }
+
+        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
+        {
+            if (mode == ForceMode2D.Impulse) velocity += force / mass;
+            else _force += force;
+        }
+
+        public void AddRelativeForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) { AddForce(transform.TransformDirection(force), mode); }
+        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force)
+        {
+            if (mode == ForceMode2D.Impulse) angularVelocity += torque / mass;
+            else _torque += torque;
+        }
+
+        internal void Step(float dt)
+        {
+            if (!isKinematic)
+            {
+                velocity += _force / mass * dt;
+                angularVelocity += _torque / mass * dt;
+                velocity *= 1f / (1f + dt * drag);
+                angularVelocity *= 1f / (1f + dt * angularDrag);
+            }
+            _force = Vector2.zero;
+            _torque = 0;
+            transform.position += (Vector3)(velocity * dt);
+            if (angularVelocity != 0) rotation = rotation + angularVelocity * dt;
+        }
+    }
+
+    public class HingeJoint2D : Behaviour { }
+
+    public class Collision2D
+    {
+        public Collider2D collider { get; internal set; }
+        public GameObject gameObject { get { return collider.gameObject; } }
+        public Transform transform { get { return collider.transform; } }
+        public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
+        public Vector2 relativeVelocity { get; internal set; }
+    }
+
+    public struct RaycastHit2D
+    {
+        public Collider2D collider { get; internal set; }
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+        public Rigidbody2D rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
+        public static implicit operator bool(RaycastHit2D h) { return h.collider != null; }
+    }
+
+    public static class Physics2D
+    {
+        static readonly HashSet<long> _ignored = new HashSet<long>();
+        static readonly HashSet<KeyValuePair<Collider2D, Collider2D>> _touching = new HashSet<KeyValuePair<Collider2D, Collider2D>>();
+
+        internal static void Reset() { _ignored.Clear(); _touching.Clear(); }
+
+        public static void IgnoreLayerCollision(int a, int b, bool ignore = true)
+        {
+            long k1 = a * 64L + b, k2 = b * 64L + a;
+            if (ignore) { _ignored.Add(k1); _ignored.Add(k2); }
+            else { _ignored.Remove(k1); _ignored.Remove(k2); }
+        }
+
+        public static bool GetIgnoreLayerCollision(int a, int b) { return _ignored.Contains(a * 64L + b); }
+
+        static IEnumerable<Collider2D> Live() { return Engine.components.OfType<Collider2D>().Where(c => c.Live).ToList(); }
+
+        static bool Overlap(Rect a, Rect b) { return a.xMin <= b.xMax && b.xMin <= a.xMax && a.yMin <= b.yMax && b.yMin <= a.yMax; }
+
+        // Casts with a zero direction are overlap tests: Unity's casts are only used that way here.
+        static RaycastHit2D[] Cast(Rect box, int mask)
+        {
+            return Live().Where(c => (mask & (1 << c.gameObject.layer)) != 0 && Overlap(box, c.WorldBox))
+                .Select(c => new RaycastHit2D { collider = c }).ToArray();
+        }
+
+        static Rect Box(Vector2 origin, Vector2 size) { return new Rect(origin.x - size.x / 2, origin.y - size.y / 2, size.x, size.y); }
+
+        public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = Mathf.Infinity, int layerMask = -1)
+        {
+            return Cast(Box(origin, size), layerMask).FirstOrDefault();
+        }
+
+        public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = Mathf.Infinity, int layerMask = -1)
+        {
+            return Cast(Box(origin, size), layerMask);
+        }
+
+        public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance = Mathf.Infinity, int layerMask = -1)
+        {
+            return Cast(Box(origin, new Vector2(2 * radius, 2 * radius)), layerMask)
+                .Where(h => Vector2.Distance(h.collider.WorldBox.center, origin) <= radius + h.collider.WorldBox.width / 2 + h.collider.WorldBox.height / 2).ToArray();
+        }
+
+        internal static void Step(float dt)
+        {
+            foreach (Rigidbody2D b in Engine.components.OfType<Rigidbody2D>().Where(b => !b.destroyed && b.gameObject.activeInHierarchy).ToList())
+                b.Step(dt);
+            List<Collider2D> live = Live().ToList();
+            var now = new HashSet<KeyValuePair<Collider2D, Collider2D>>();
+            for (int i = 0; i < live.Count; i++)
+                for (int j = i + 1; j < live.Count; j++)
+                {
+                    Collider2D a = live[i], b = live[j];
+                    if (!a.Live || !b.Live || _ignored.Contains(a.gameObject.layer * 64L + b.gameObject.layer)) continue;
+                    Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    if ((ra == null && rb == null) || (ra != null && ra == rb) || !Overlap(a.WorldBox, b.WorldBox)) continue;
+                    var key = new KeyValuePair<Collider2D, Collider2D>(a, b);
+                    now.Add(key);
+                    if (_touching.Contains(key)) continue;
+                    if (a.isTrigger || b.isTrigger)
+                    {
+                        a.gameObject.SendMessage("OnTriggerEnter2D", b, SendMessageOptions.DontRequireReceiver);
+                        b.gameObject.SendMessage("OnTriggerEnter2D", a, SendMessageOptions.DontRequireReceiver);
+                    }
+                    else
+                    {
+                        Vector2 va = ra == null ? Vector2.zero : ra.velocity, vb = rb == null ? Vector2.zero : rb.velocity;
+                        a.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { collider = b, relativeVelocity = vb - va }, SendMessageOptions.DontRequireReceiver);
+                        b.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { collider = a, relativeVelocity = va - vb }, SendMessageOptions.DontRequireReceiver);
+                    }
+                }
+            _touching.Clear();
+            _touching.UnionWith(now);
+        }
+    }
+}
