@@ -84,6 +84,10 @@ public class ContinueRacePanel : MonoBehaviour
         {
             Manager<TimeManager>.Instance.evtTimeOut -= OnTimeOut;
         }
+        if (ManagerPersistent<HeyZapManager>.Instance != null)
+        {
+            ManagerPersistent<HeyZapManager>.Instance.evtContinueRace -= ContinueRace;
+        }
     }
 
     void TimeFinished()

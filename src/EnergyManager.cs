@@ -43,7 +43,7 @@ public void EatOneEnergy () {
     if (IsEnergyFreezed)
         return;
 
-    if (EnergyLevel > 1) {
+    if (EnergyLevel > 0) {
 
                 _energyLevel--;
                 ManagerPersistent<DataManager>.Instance.Progress.energyLevel = _energyLevel;

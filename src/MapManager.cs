@@ -191,9 +191,14 @@ public class MapManager : Manager<MapManager>, PanelManager.EscapeEnabled {
         }
     }
 
+    private CheckPointData _checkPointData;
+
     public CheckPointData CheckPointData {
         get {
-            return ManagerPersistent<DataManager>.Instance.CurrentCheckPointData;
+            if (_checkPointData == null) {
+                _checkPointData = ManagerPersistent<DataManager>.Instance.CurrentCheckPointData;
+            }
+            return _checkPointData;
         }
     }
 

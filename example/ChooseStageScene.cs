@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public static class ChooseStageScene
+{
+    public static void Build()
+    {
+        Ui.Cameras();
+        Ui.GameManager();
+    }
+}
