@@ -11,17 +11,12 @@ public class NotEnoughEnergyPanel : Panel
 
     private void OnEnable()
     {
-        ManagerPersistent<GemsManager>.Instance.evtNotEnoughGems += Show;
         btnBuyEnergy.OnClick += BuyCoins;
         btnCancel.OnClick += Hide;
     }
 
     private void OnDisable()
     {
-        if (ManagerPersistent<GemsManager>.Instance != null)
-        {
-            ManagerPersistent<GemsManager>.Instance.evtNotEnoughGems -= Show;
-        }
         btnBuyEnergy.OnClick -= BuyCoins;
         btnCancel.OnClick -= Hide;
 

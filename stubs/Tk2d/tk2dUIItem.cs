@@ -19,6 +19,10 @@ public class tk2dUIItem : MonoBehaviour
 
     public tk2dUITouch Touch { get; private set; }
 
+    // Inspector wiring: a click also sends this message to the target object.
+    public GameObject sendMessageTarget;
+    public string SendMessageOnClickMethodName = "";
+
     // Inactive or disabled items ignore input, as on a device.
     public void Press(Vector2 screenPos)
     {
@@ -46,6 +50,8 @@ public class tk2dUIItem : MonoBehaviour
         Press(Touch.position);
         Release(Touch.position);
         OnClick?.Invoke();
+        if (sendMessageTarget != null && SendMessageOnClickMethodName != "")
+            sendMessageTarget.SendMessage(SendMessageOnClickMethodName, SendMessageOptions.DontRequireReceiver);
     }
 }
 
