@@ -99,6 +99,7 @@ public int EnergyLevel {
         set {
                 _energyLevel = value;
                 ManagerPersistent<DataManager>.Instance.Progress.energyLevel = _energyLevel;
+                ManagerPersistent<DataManager>.Instance.ExportProgress();
 
                 if (evtEnergyUpdated != null) {
                         evtEnergyUpdated(_energyLevel);

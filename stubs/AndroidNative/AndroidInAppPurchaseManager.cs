@@ -3,6 +3,7 @@
 // (NextPurchaseSucceeds).
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 public class GoogleProductTemplate
 {
@@ -77,12 +78,14 @@ public class AndroidInAppPurchaseManager
 
     public void Connect()
     {
-        ActionBillingSetupFinished?.Invoke(StoreResult());
+        BillingResult result = StoreResult();
+        StoreAnswers.Later(() => ActionBillingSetupFinished?.Invoke(result));
     }
 
     public void RetrieveProducDetails()
     {
-        ActionRetrieveProducsFinished?.Invoke(StoreResult());
+        BillingResult result = StoreResult();
+        StoreAnswers.Later(() => ActionRetrieveProducsFinished?.Invoke(result));
     }
 
     public void Purchase(string sku)
@@ -91,8 +94,35 @@ public class AndroidInAppPurchaseManager
         bool ok = NextPurchaseSucceeds && Inventory.Products.Exists(p => p.SKU == sku);
         if (ok)
             NextPurchaseSucceeds = false;
-        ActionProductPurchased?.Invoke(ok
+        BillingResult result = ok
             ? new BillingResult(BillingResult.OK, "Purchased", purchase)
-            : new BillingResult(BillingResult.BILLING_UNAVAILABLE, "Billing is not available", purchase));
+            : new BillingResult(BillingResult.BILLING_UNAVAILABLE, "Billing is not available", purchase);
+        StoreAnswers.Later(() => ActionProductPurchased?.Invoke(result));
+    }
+}
+
+// The store answers on the next frame, as a device's store answers after the call returns.
+public class StoreAnswers : MonoBehaviour
+{
+    static StoreAnswers _runner;
+    readonly List<Action> _pending = new List<Action>();
+
+    internal static void Later(Action answer)
+    {
+        if (_runner == null)
+        {
+            GameObject go = new GameObject("StoreAnswers");
+            DontDestroyOnLoad(go);
+            _runner = go.AddComponent<StoreAnswers>();
+        }
+        _runner._pending.Add(answer);
+    }
+
+    void Update()
+    {
+        Action[] now = _pending.ToArray();
+        _pending.Clear();
+        foreach (Action answer in now)
+            answer();
     }
 }
