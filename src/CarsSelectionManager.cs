@@ -221,7 +221,7 @@ public class CarsSelectionManager : Manager<CarsSelectionManager>
 
 		if (evtCarSelected != null)
 		{
-			evtCarSelected(DataManager.Instance.Cars[index]);
+			evtCarSelected(DataManager.Instance.Cars[_selectedCarIndex]);
 		}
 	}
 

@@ -95,16 +95,17 @@ public class CarsSelectionTests : JobTest
     [Fact] // J18
     public void BuyingACarUnlocksItForItsPriceAndTooFewCoinsOfferTheCoinsShop()
     {
-        CoinsManager.Instance.Coins = 6000;
+        CoinsManager.Instance.Coins = 6300;
         OpenCars();
-        Host.Scroll("CarsScroll", 0.5f);
-        Wait(0.1f);
         Click("BtnBuyCar");
-        Assert.Equal("1000", Text("TxtCoins"));
+        Assert.Equal("1300", Text("TxtCoins"));
         Assert.True(SavedCars()[1].IsUnlocked);
         Assert.Equal("20000", Text("TxtCarPrice"));
         Assert.Null(Host.Find("TxtCarPrice#2"));
-        Assert.True(Shown("BtnUpgradeAcceleration"));
+        // The Camaro was bought from beside the selected Mustang: the views stay on the Mustang.
+        Assert.Equal("MUSTANG", Text("TxtCarName"));
+        Click("BtnUpgradeAcceleration");
+        Assert.Equal(new[] { 1, 0 }, new[] { Data.Cars[0].Acceleration.CurrentLevelIndex, Data.Cars[1].Acceleration.CurrentLevelIndex });
         Click("BtnBuyCar");
         Assert.True(Shown("NotEnoughCoinsWindow"));
         Assert.Equal("1000", Text("TxtCoins"));
