@@ -4,8 +4,9 @@ using DarkTonic.MasterAudio;
 using UnityEngine;
 
 /// <summary>
-/// The race: the start panel with the boosters, the HUD and the race panels (built first, so their
-/// Start runs before MapManager hides the HUD), then the map containers and the race managers.
+/// The race: cameras, the HUD, the start panel with the boosters and the race panels, the map's
+/// containers and lanes, and the race managers. The HUD's components are added before MapManager so
+/// that their Start runs before MapManager's Start hides the HUD.
 /// </summary>
 public static class GamePlayScene
 {
@@ -56,10 +57,10 @@ public static class GamePlayScene
         mm.lanes = new List<Transform>();
         for (int i = 0; i < 5; i++) mm.lanes.Add(Ui.Go("Lane" + i, lanes, (i - 2) * mm.laneWidth, 0).transform);
         mm.roadContainer = road;
-        // One path point per frame, 0.75 apart: 45 units/s, beyond the fastest car's speed-up (21 × 1.5).
+        // One path point per frame, 0.75 apart: 45 units/s, beyond the fastest car with a speed-up (21 × 1.5).
         mm.distanteBetween2Points = 0.75f;
-        mm.waitTimeForAddingPoint = 1 / 60f;
-        mm.waitTimeForDir = 0.5f;
+        mm.waitTimeForAddingPoint = 0.015f;
+        mm.waitTimeForDir = 1;
         mm.pointsPerPatch = 32;
         mm.sunPosition = new Vector3(0.15f, -0.15f, 0);
         int player = Mask("PlayerCar"), invisible = Mask("Invisible"), traffic = Mask("Traffic"), coins = Mask("Coins"), pickups = Mask("Collectibles");
@@ -93,9 +94,7 @@ public static class GamePlayScene
         pcm.swiper = swipe;
         pcm.snapToLanes = true;
         pcm.shieldDuration = 5;
-        pcm.radiusForStrife = 1.5f;
         pcm.boxInvulnerability = new Vector2(1.5f, 1.2f);
-        pcm.strifeMultiplier = 1.3f;
         pcm.coinAttractorPrefab = RaceAssets.CoinMagnet;
         pcm.driftLoop = Ui.Go("DriftLoop", pcm.gameObject).AddComponent<DynamicSoundGroup>();
         pcm.engineLoopPlayer = Ui.Go("EngineLoopPlayer", pcm.gameObject).AddComponent<DynamicSoundGroup>();

@@ -27,6 +27,7 @@ public static class Host
         AndroidNativeSettings.Reset();
         SPFacebook.Reset();
         Engine.DataPath = dataPath;
+        UnityEngine.Random.InitState(3);
         GameScenes.Register();
         Engine.Start("Loading");
     }

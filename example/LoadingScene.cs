@@ -48,7 +48,7 @@ public static class LoadingScene
         {
             roadItemsSpawnStats = new SpawnStats { minSpawnDistance = 4, maxSpawnDistance = 10, maxSpawnAllowed = 10 },
             carsSpawnStats = new SpawnStats { minSpawnDistance = 8, maxSpawnDistance = 16, maxSpawnAllowed = 6 },
-            checkPointData = new CheckPointData(),
+            checkPointData = new CheckPointData { checkpointLenght = 120 },
         };
         dm.locations = new List<Location>
         {
@@ -105,7 +105,7 @@ public static class LoadingScene
     {
         return new Car
         {
-            CarType = type, name = name, priceInCoins = price, isUnlocked = unlocked,
+            CarType = type, name = name, priceInCoins = price, isUnlocked = unlocked, skidFactor = 0.3f,
             Acceleration = Stat(StatType.Acceleration, accel, accel * 1.6f, 300, 3000),
             MaxSpeed = Stat(StatType.MaxSpeed, speed, speed * 1.5f, 400, 4000),
             Handling = Stat(StatType.Handling, handling, handling * 1.6f, 250, 2500),

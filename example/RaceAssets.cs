@@ -51,9 +51,7 @@ public static class RaceAssets
         }
         CollectibleAttractor magnet = Ui.Prefab("CoinMagnet").AddComponent<CollectibleAttractor>();
         magnet.particles = Fx(magnet.gameObject, "MagnetParticles");
-        magnet.radius = 6;
         magnet.time = 6;
-        magnet.speed = 4;
         CoinMagnet = magnet.gameObject;
         CrashCloud = Ui.Prefab("CrashCloud");
         CrashEffect = Ui.Prefab("CrashEffect");

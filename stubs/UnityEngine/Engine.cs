@@ -25,7 +25,6 @@ namespace UnityEngine
         internal static bool building;
         static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         static readonly List<KeyValuePair<Object, double>> _toDestroy = new List<KeyValuePair<Object, double>>();
-        static readonly Dictionary<string, int> _axes = new Dictionary<string, int>();
         static readonly HashSet<KeyCode> _keysUp = new HashSet<KeyCode>();
         static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> _methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
         static string _pendingScene;
@@ -83,7 +82,7 @@ namespace UnityEngine
             Resume(3);
             _keysUp.Clear();
             foreach (var d in _toDestroy.ToArray())
-                if (d.Value <= Time.time + 1e-6) { _toDestroy.Remove(d); DestroyNow(d.Key); }
+                if (d.Value <= Time.exactTime + 1e-6) { _toDestroy.Remove(d); DestroyNow(d.Key); }
             if (_pendingScene != null) LoadPending();
         }
 
@@ -109,8 +108,10 @@ namespace UnityEngine
                 Debug.LogError("Scene '" + name + "' is not in the scene table");
                 return;
             }
-            foreach (GameObject r in roots.ToArray())
-                if (!r.persistent) DestroyNow(r);
+            // As in Unity, the old scene is disabled whole before any of it is destroyed.
+            List<GameObject> old = roots.Where(r => !r.persistent).ToList();
+            foreach (GameObject r in old) if (r.activeInHierarchy) SetActiveTree(r, false);
+            foreach (GameObject r in old) DestroyNow(r);
             ActiveScene = name;
             var before = new HashSet<GameObject>(roots);
             building = true;
@@ -172,7 +173,7 @@ namespace UnityEngine
             if (c is MonoBehaviour) Call(c, "OnDisable", null);
         }
 
-        internal static void SetActiveTree(GameObject root, bool active, bool unused = false)
+        internal static void SetActiveTree(GameObject root, bool active)
         {
             if (active && building) return;
             foreach (GameObject g in Tree(root).ToList())
@@ -257,7 +258,7 @@ namespace UnityEngine
             if (!more) { c.done = true; return; }
             object y = c.routine.Current;
             if (y is IEnumerator) y = StartCoroutine(c.owner, (IEnumerator)y);
-            if (y is WaitForSeconds) c.resumeAt = Time.time + ((WaitForSeconds)y).seconds;
+            if (y is WaitForSeconds) c.resumeAt = Time.exactTime + ((WaitForSeconds)y).seconds;
             c.wait = y;
         }
 
@@ -267,7 +268,7 @@ namespace UnityEngine
             if (w is WaitForFixedUpdate) return phase == 1;
             if (w is WaitForEndOfFrame) return phase == 3;
             if (phase != 2) return false;
-            if (w is WaitForSeconds) return Time.time >= c.resumeAt - 1e-6;
+            if (w is WaitForSeconds) return Time.exactTime >= c.resumeAt - 1e-6;
             if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
             if (w is Coroutine) return ((Coroutine)w).done;
             return true;
@@ -291,7 +292,7 @@ namespace UnityEngine
         // ---- destroy ----
         internal static void Destroy(Object obj, float t)
         {
-            if (!ReferenceEquals(obj, null)) _toDestroy.Add(new KeyValuePair<Object, double>(obj, Time.time + t));
+            if (!ReferenceEquals(obj, null)) _toDestroy.Add(new KeyValuePair<Object, double>(obj, Time.exactTime + t));
         }
 
         internal static void DestroyNow(Object obj)
@@ -425,6 +426,7 @@ namespace UnityEngine
         static double _time, _unscaled;
         internal static bool inFixed;
         public static float time { get { return (float)_time; } }
+        internal static double exactTime { get { return _time; } }
         public static float unscaledTime { get { return (float)_unscaled; } }
         public static float realtimeSinceStartup { get { return (float)_unscaled; } }
 

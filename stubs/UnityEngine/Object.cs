@@ -80,10 +80,9 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             if (_active == value) return;
-            bool was = activeInHierarchy;
-            if (!value) Engine.SetActiveTree(this, false, was);
+            if (!value && activeInHierarchy) Engine.SetActiveTree(this, false);
             _active = value;
-            if (value && activeInHierarchy) Engine.SetActiveTree(this, true, was);
+            if (value && activeInHierarchy) Engine.SetActiveTree(this, true);
         }
 
         internal void SetActiveRaw(bool value) { _active = value; }

@@ -23,14 +23,15 @@ namespace UnityEngine
             Vector3 pos = position;
             Quaternion rot = rotation;
             bool wasActive = gameObject.activeInHierarchy;
+            bool willBeActive = gameObject.activeSelf && (p == null || p.gameObject.activeInHierarchy);
+            if (wasActive && !willBeActive) Engine.SetActiveTree(gameObject, false);
             if (_parent != null) _parent.children.Remove(this);
             else Engine.roots.Remove(gameObject);
             _parent = p;
             if (p != null) p.children.Add(this);
             else Engine.roots.Add(gameObject);
             if (worldPositionStays) { position = pos; rotation = rot; }
-            bool isActive = gameObject.activeInHierarchy;
-            if (wasActive != isActive && !Engine.building) Engine.SetActiveTree(gameObject, isActive, wasActive);
+            if (!wasActive && willBeActive) Engine.SetActiveTree(gameObject, true);
         }
 
         public Transform root { get { Transform t = this; while (t._parent != null) t = t._parent; return t; } }
