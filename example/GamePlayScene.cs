@@ -22,7 +22,6 @@ public static class GamePlayScene
         Ui.GameManager();
         Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Invisible"), LayerMask.NameToLayer("Traffic"));
 
-        // The managers' root comes first, so on unloading their OnDisable still finds MapManager.
         GameObject managers = Ui.Go("RaceManagers");
         PowerUpsManager powerUps = Ui.Go("PowerUpsManager", managers).AddComponent<PowerUpsManager>();
         GameObject ui = Ui.Go("GamePlayUI");

@@ -28,6 +28,7 @@ public abstract class GameTest : IDisposable
 
     public void Dispose()
     {
+        if (Directory.Exists(SaveDir)) Directory.Delete(SaveDir, true);
         Assert.Empty(Engine.Exceptions);
     }
 }
