@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class tk2dSpriteCollectionData
+public class tk2dSpriteCollectionData : UnityEngine.Object
 {
     public List<string> spriteNames = new List<string>();
 }

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine): plain 2D physics. Axis-aligned boxes and circles,
-// bodies moved by their velocity, overlap casts by layer mask and enter messages.
+// Stand-in for the Unity engine (UnityEngine): plain 2D physics. Turned boxes and circles, bodies
+// moved by their velocity, overlap casts by layer mask and enter messages.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +13,8 @@ namespace UnityEngine
         public bool isTrigger;
         public Vector2 offset;
         public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
-        internal virtual Rect WorldBox { get { Vector3 p = transform.position; return new Rect(p.x, p.y, 0, 0); } }
+        internal virtual Shape WorldShape { get { return new Shape(transform.position, Vector2.zero, 0, false); } }
+        internal Vector2 Center { get { Vector2 s = Scale; return (Vector2)transform.position + (Vector2)(transform.rotation * new Vector3(offset.x * s.x, offset.y * s.y, 0)); } }
         internal Vector2 Scale { get { Vector3 s = Vector3.one; for (Transform t = transform; t != null; t = t.parent) s = Vector3.Scale(s, t.localScale); return new Vector2(Math.Abs(s.x), Math.Abs(s.y)); } }
         internal bool Live { get { return !destroyed && enabled && gameObject.activeInHierarchy; } }
     }
@@ -21,22 +22,18 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;
-        internal override Rect WorldBox
+        internal override Shape WorldShape
         {
-            get
-            {
-                Vector2 s = Scale, c = (Vector2)transform.position + new Vector2(offset.x * s.x, offset.y * s.y);
-                return new Rect(c.x - size.x * s.x / 2, c.y - size.y * s.y / 2, size.x * s.x, size.y * s.y);
-            }
+            get { Vector2 s = Scale; return new Shape(Center, new Vector2(size.x * s.x / 2, size.y * s.y / 2), transform.eulerAngles.z, false); }
         }
     }
 
     public class CircleCollider2D : Collider2D
     {
         public float radius = 0.5f;
-        internal override Rect WorldBox
+        internal override Shape WorldShape
         {
-            get { float r = radius * Scale.x; Vector2 c = (Vector2)transform.position + offset; return new Rect(c.x - r, c.y - r, 2 * r, 2 * r); }
+            get { float r = radius * Scale.x; return new Shape(Center, new Vector2(r, r), 0, true); }
         }
     }
 
@@ -87,6 +84,41 @@ namespace UnityEngine
         }
     }
 
+    // A box turned by its angle, or a circle (half.x is the radius).
+    internal struct Shape
+    {
+        readonly Vector2 c, half, ux, uy;
+        readonly bool circle;
+
+        internal Shape(Vector2 center, Vector2 half, float degrees, bool circle)
+        {
+            c = center;
+            this.half = half;
+            this.circle = circle;
+            float a = degrees * Mathf.Deg2Rad;
+            ux = new Vector2(Mathf.Cos(a), Mathf.Sin(a));
+            uy = new Vector2(-ux.y, ux.x);
+        }
+
+        float Reach(Vector2 n) { return circle ? half.x : half.x * Math.Abs(Vector2.Dot(ux, n)) + half.y * Math.Abs(Vector2.Dot(uy, n)); }
+
+        Vector2 Closest(Vector2 p)
+        {
+            Vector2 d = p - c;
+            return c + ux * Mathf.Clamp(Vector2.Dot(d, ux), -half.x, half.x) + uy * Mathf.Clamp(Vector2.Dot(d, uy), -half.y, half.y);
+        }
+
+        internal static bool Overlap(Shape a, Shape b)
+        {
+            if (a.circle && b.circle) return Vector2.Distance(a.c, b.c) <= a.half.x + b.half.x;
+            if (a.circle) { Shape t = a; a = b; b = t; }
+            if (b.circle) return Vector2.Distance(a.Closest(b.c), b.c) <= b.half.x;
+            foreach (Vector2 n in new[] { a.ux, a.uy, b.ux, b.uy })
+                if (Math.Abs(Vector2.Dot(b.c - a.c, n)) > a.Reach(n) + b.Reach(n)) return false;
+            return true;
+        }
+    }
+
     public class HingeJoint2D : Behaviour { }
 
     public class Collision2D
@@ -124,31 +156,26 @@ namespace UnityEngine
 
         static IEnumerable<Collider2D> Live() { return Engine.components.OfType<Collider2D>().Where(c => c.Live).ToList(); }
 
-        static bool Overlap(Rect a, Rect b) { return a.xMin <= b.xMax && b.xMin <= a.xMax && a.yMin <= b.yMax && b.yMin <= a.yMax; }
-
         // Casts with a zero direction are overlap tests: Unity's casts are only used that way here.
-        static RaycastHit2D[] Cast(Rect box, int mask)
+        static RaycastHit2D[] Cast(Shape shape, int mask)
         {
-            return Live().Where(c => (mask & (1 << c.gameObject.layer)) != 0 && Overlap(box, c.WorldBox))
+            return Live().Where(c => (mask & (1 << c.gameObject.layer)) != 0 && Shape.Overlap(shape, c.WorldShape))
                 .Select(c => new RaycastHit2D { collider = c }).ToArray();
         }
 
-        static Rect Box(Vector2 origin, Vector2 size) { return new Rect(origin.x - size.x / 2, origin.y - size.y / 2, size.x, size.y); }
-
         public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = Mathf.Infinity, int layerMask = -1)
         {
-            return Cast(Box(origin, size), layerMask).FirstOrDefault();
+            return Cast(new Shape(origin, size / 2, angle, false), layerMask).FirstOrDefault();
         }
 
         public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = Mathf.Infinity, int layerMask = -1)
         {
-            return Cast(Box(origin, size), layerMask);
+            return Cast(new Shape(origin, size / 2, angle, false), layerMask);
         }
 
         public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance = Mathf.Infinity, int layerMask = -1)
         {
-            return Cast(Box(origin, new Vector2(2 * radius, 2 * radius)), layerMask)
-                .Where(h => Vector2.Distance(h.collider.WorldBox.center, origin) <= radius + h.collider.WorldBox.width / 2 + h.collider.WorldBox.height / 2).ToArray();
+            return Cast(new Shape(origin, new Vector2(radius, radius), 0, true), layerMask);
         }
 
         internal static void Step(float dt)
@@ -163,7 +190,7 @@ namespace UnityEngine
                     Collider2D a = live[i], b = live[j];
                     if (!a.Live || !b.Live || _ignored.Contains(a.gameObject.layer * 64L + b.gameObject.layer)) continue;
                     Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if ((ra == null && rb == null) || (ra != null && ra == rb) || !Overlap(a.WorldBox, b.WorldBox)) continue;
+                    if ((ra == null && rb == null) || (ra != null && ra == rb) || !Shape.Overlap(a.WorldShape, b.WorldShape)) continue;
                     var key = new KeyValuePair<Collider2D, Collider2D>(a, b);
                     now.Add(key);
                     if (_touching.Contains(key)) continue;
