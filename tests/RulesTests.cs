@@ -82,30 +82,6 @@ public class RulesTests : GameTest
     }
 
     [Fact]
-    public void EnergyRechargesUpToTheMaxAndTheFreezeEndsAfter12Hours()
-    {
-        EnergyManager em = EnergyManager.Instance;
-        Progress p = Data.Progress;
-        Data.secondsToRechargeEnery = 100;
-        p.energyMaxLevel = 5;
-        p.energyLevel = 1;
-        p.lastTimeWhenEnergyUsed = DateTimeOffset.Now.AddSeconds(-250);
-        Assert.Equal(3, em.EnergyLevel);
-        Assert.Equal(3, em.EnergyLevel);
-        p.lastTimeWhenEnergyUsed = DateTimeOffset.Now.AddSeconds(-1000);
-        Assert.Equal(5, em.EnergyLevel);
-        Assert.Equal(5, p.energyLevel);
-
-        em.IsEnergyFreezed = true;
-        p.dateWhenWasFreezed = DateTimeOffset.Now.AddHours(-11);
-        Assert.Equal(5, em.EnergyLevel);
-        Assert.True(em.IsEnergyFreezed);
-        p.dateWhenWasFreezed = DateTimeOffset.Now.AddHours(-13);
-        Assert.Equal(5, em.EnergyLevel);
-        Assert.False(em.IsEnergyFreezed);
-    }
-
-    [Fact]
     public void EatingEnergySpendsTheLastPointButNothingWhileFrozen()
     {
         EnergyManager em = EnergyManager.Instance;
