@@ -375,7 +375,7 @@ namespace UnityEngine
             for (Type t = src.GetType(); t != null && t != stop && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized) continue;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                     object v = CopyValue(f.GetValue(src), f.FieldType, map, depth);
                     if (v != Skip) f.SetValue(dst, v);
                 }
