@@ -17,6 +17,7 @@ public static class RaceAssets
             car.strifeParticles = Fx(g, "StrifeParticles");
             car.speedUpParticles = Fx(g, "SpeedUpParticles", false);
             car.shieldParticles = Fx(g, "ShieldParticles", false);
+            // The car waits for Play with its gas cut; the race countdown turns it on.
             Ui.Set(car, "_cutGas", true);
             cp.topViewPrefab = g;
         }
