@@ -29,7 +29,6 @@ namespace UnityEngine
         static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> _methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
         static string _pendingScene;
         static readonly List<AsyncOperation> _pendingOps = new List<AsyncOperation>();
-        static int _order;
         static double _fixedAcc;
 
         /// <summary>Forgets every object and all engine state (tests start from here).</summary>
@@ -68,11 +67,9 @@ namespace UnityEngine
             {
                 _fixedAcc -= Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                Time.inFixed = true;
                 ForBehaviours("FixedUpdate");
                 Physics2D.Step(Time.fixedDeltaTime);
                 Resume(1);
-                Time.inFixed = false;
             }
             Time.deltaTime = frameDelta;
             RunStarts();
@@ -141,11 +138,7 @@ namespace UnityEngine
 
         public static IEnumerable<GameObject> Hierarchy() { return roots.ToArray().SelectMany(Tree); }
 
-        internal static void Register(Component c)
-        {
-            c.order = _order++;
-            components.Add(c);
-        }
+        internal static void Register(Component c) { components.Add(c); }
 
         // ---- life cycle ----
         internal static void Wake(Component c)
@@ -424,11 +417,8 @@ namespace UnityEngine
         public static float timeScale = 1;
         public static int frameCount { get; private set; }
         static double _time, _unscaled;
-        internal static bool inFixed;
         public static float time { get { return (float)_time; } }
         internal static double exactTime { get { return _time; } }
-        public static float unscaledTime { get { return (float)_unscaled; } }
-        public static float realtimeSinceStartup { get { return (float)_unscaled; } }
 
         internal static void BeginFrame()
         {
@@ -445,7 +435,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None, Escape, Space, Return }
+    public enum KeyCode { None, Escape }
 
     public static class Input
     {
@@ -460,7 +450,6 @@ namespace UnityEngine
     {
         public static int targetFrameRate = 60;
         public static string bundleIdentifier = "com.streetracing.game";
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static string persistentDataPath
         {
             get
@@ -473,8 +462,6 @@ namespace UnityEngine
         public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
         public static void Quit() { Console.WriteLine("Application.Quit"); Engine.QuitRequested = true; }
     }
-
-    public enum RuntimePlatform { Android }
 
     public static class Debug
     {
@@ -496,11 +483,6 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single, Additive }
 
-    public struct Scene
-    {
-        public string name;
-    }
-
     public static class SceneManager
     {
         public static void LoadScene(string name) { Engine.RequestLoad(name, null); }
@@ -510,7 +492,6 @@ namespace UnityEngine.SceneManagement
             Engine.RequestLoad(name, op);
             return op;
         }
-        public static Scene GetActiveScene() { return new Scene { name = Engine.ActiveScene }; }
     }
 }
 

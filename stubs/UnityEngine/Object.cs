@@ -36,7 +36,6 @@ namespace UnityEngine
             return copy;
         }
         public static void Destroy(Object obj, float t = 0) { Engine.Destroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object obj)
         {
             GameObject go = obj is Component ? ((Component)obj).gameObject : (GameObject)obj;
@@ -55,7 +54,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool persistent;
-        internal bool isPrefab;
         bool _active = true;
         public string tag = "Untagged";
         public int layer;
@@ -131,14 +129,11 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + method + " has no receiver on " + name);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-        public static GameObject Find(string name) { return Engine.Hierarchy().FirstOrDefault(g => g.activeInHierarchy && g.name == name); }
     }
 
     public class Component : Object
     {
         internal bool awoken, started, enabledCalled;
-        internal int order;
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
@@ -153,7 +148,6 @@ namespace UnityEngine
             gameObject.SendMessage(method, value, options);
         }
         public void SendMessage(string method, SendMessageOptions options) { gameObject.SendMessage(method, null, options); }
-        public bool CompareTag(string t) { return gameObject.tag == t; }
     }
 
     public class Behaviour : Component
@@ -189,7 +183,6 @@ namespace UnityEngine
         }
         public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
         public void StopAllCoroutines() { Engine.StopCoroutines(this); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }
@@ -214,7 +207,6 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get { return isDone ? 1f : 0.9f; } }
-        public bool allowSceneActivation = true;
     }
 
     [AttributeUsage(AttributeTargets.Field)]

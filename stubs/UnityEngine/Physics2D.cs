@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): plain 2D physics. Turned boxes and circles, bodies
+// Stand-in for the Unity engine (UnityEngine): plain 2D physics. Turned boxes, circle casts, bodies
 // moved by their velocity, overlap casts by layer mask and enter messages.
 using System;
 using System.Collections.Generic;
@@ -28,15 +28,6 @@ namespace UnityEngine
         }
     }
 
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-        internal override Shape WorldShape
-        {
-            get { float r = radius * Scale.x; return new Shape(Center, new Vector2(r, r), 0, true); }
-        }
-    }
-
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
@@ -44,8 +35,6 @@ namespace UnityEngine
         public float drag;
         public float angularDrag = 0.05f;
         public float mass = 1;
-        public float gravityScale;
-        public bool isKinematic;
         Vector2 _force;
         float _torque;
 
@@ -70,13 +59,10 @@ namespace UnityEngine
 
         internal void Step(float dt)
         {
-            if (!isKinematic)
-            {
-                velocity += _force / mass * dt;
-                angularVelocity += _torque / mass * dt;
-                velocity *= 1f / (1f + dt * drag);
-                angularVelocity *= 1f / (1f + dt * angularDrag);
-            }
+            velocity += _force / mass * dt;
+            angularVelocity += _torque / mass * dt;
+            velocity *= 1f / (1f + dt * drag);
+            angularVelocity *= 1f / (1f + dt * angularDrag);
             _force = Vector2.zero;
             _torque = 0;
             transform.position += (Vector3)(velocity * dt);
@@ -110,7 +96,6 @@ namespace UnityEngine
 
         internal static bool Overlap(Shape a, Shape b)
         {
-            if (a.circle && b.circle) return Vector2.Distance(a.c, b.c) <= a.half.x + b.half.x;
             if (a.circle) { Shape t = a; a = b; b = t; }
             if (b.circle) return Vector2.Distance(a.Closest(b.c), b.c) <= b.half.x;
             foreach (Vector2 n in new[] { a.ux, a.uy, b.ux, b.uy })
@@ -151,8 +136,6 @@ namespace UnityEngine
             if (ignore) { _ignored.Add(k1); _ignored.Add(k2); }
             else { _ignored.Remove(k1); _ignored.Remove(k2); }
         }
-
-        public static bool GetIgnoreLayerCollision(int a, int b) { return _ignored.Contains(a * 64L + b); }
 
         static IEnumerable<Collider2D> Live() { return Engine.components.OfType<Collider2D>().Where(c => c.Live).ToList(); }
 

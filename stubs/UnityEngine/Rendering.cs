@@ -9,7 +9,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5;
-        public bool orthographic = true;
         public float aspect { get { return (float)Screen.width / Screen.height; } }
         static readonly List<Camera> _cameras = new List<Camera>();
         public Camera() { _cameras.Add(this); }
@@ -26,12 +25,6 @@ namespace UnityEngine
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(new Vector3(s.x / Screen.width, s.y / Screen.height, s.z)); }
-        public Vector3 WorldToScreenPoint(Vector3 w)
-        {
-            float h = orthographicSize * 2, wd = h * aspect;
-            Vector3 p = transform.position;
-            return new Vector3(((w.x - p.x) / wd + 0.5f) * Screen.width, ((w.y - p.y) / h + 0.5f) * Screen.height, w.z);
-        }
     }
 
     public class Texture { public int width, height; }
@@ -43,9 +36,7 @@ namespace UnityEngine
     public class Material
     {
         readonly Dictionary<string, Texture> _textures = new Dictionary<string, Texture>();
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public void SetTexture(string name, Texture t) { _textures[name] = t; }
-        public Texture GetTexture(string name) { Texture t; return _textures.TryGetValue(name, out t) ? t : null; }
     }
 
     public class Renderer : Component

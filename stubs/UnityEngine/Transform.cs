@@ -35,8 +35,6 @@ namespace UnityEngine
         }
 
         public Transform root { get { Transform t = this; while (t._parent != null) t = t._parent; return t; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int i) { return children[i]; }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
         public Transform Find(string n)
         {
@@ -71,6 +69,5 @@ namespace UnityEngine
         }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
         public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-        public void Translate(Vector3 d) { position += rotation * d; }
     }
 }

@@ -164,14 +164,10 @@ namespace UnityEngine
         public static int Max(int a, int b) { return a > b ? a : b; }
         public static float Sign(float v) { return v >= 0 ? 1f : -1f; }
         public static float Pow(float a, float p) { return (float)Math.Pow(a, p); }
-        public static float Sqrt(float a) { return (float)Math.Sqrt(a); }
         public static float Sin(float a) { return (float)Math.Sin(a); }
         public static float Cos(float a) { return (float)Math.Cos(a); }
-        public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static float Floor(float v) { return (float)Math.Floor(v); }
-        public static int FloorToInt(float v) { return (int)Math.Floor(v); }
         public static int CeilToInt(float v) { return (int)Math.Ceiling(v); }
-        public static int RoundToInt(float v) { return (int)Math.Round(v, MidpointRounding.ToEven); }
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
         public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
         public static float Clamp01(float v) { return Clamp(v, 0, 1); }
@@ -197,9 +193,6 @@ namespace UnityEngine
     {
         public Vector3 center, size;
         public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-        public Vector3 extents { get { return size / 2; } }
-        public Vector3 min { get { return center - extents; } }
-        public Vector3 max { get { return center + extents; } }
     }
 
     [Serializable]
@@ -208,15 +201,8 @@ namespace UnityEngine
         public float r, g, b, a;
         public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public static Color white { get { return new Color(1, 1, 1); } }
-        public static Color black { get { return new Color(0, 0, 0); } }
         public static Color red { get { return new Color(1, 0, 0); } }
         public static Color green { get { return new Color(0, 1, 0); } }
-        public static Color clear { get { return new Color(0, 0, 0, 0); } }
-        public static Color Lerp(Color a, Color b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-        }
     }
 
     public static class Random
@@ -225,7 +211,6 @@ namespace UnityEngine
         public static void InitState(int seed) { _rng = new System.Random(seed); }
         public static int Range(int min, int max) { return max <= min ? min : _rng.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)_rng.NextDouble() * (max - min); }
-        public static float value { get { return (float)_rng.NextDouble(); } }
     }
 
     [Serializable]
