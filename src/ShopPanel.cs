@@ -164,7 +164,12 @@ public class ShopPanel : Panel {
     /// </summary>
     private IEnumerator FadeOut(Transform blackScreen,float v)
     {
-        yield return new WaitForSeconds(v);
+        float waited = 0;
+        while (waited < v)
+        {
+            waited += tk2dUITime.deltaTime;
+            yield return null;
+        }
         blackScreen.gameObject.SetActive(false);
         base.Hide();
     }
@@ -180,9 +185,9 @@ public class ShopPanel : Panel {
         Vector3 initial_pos = t.position;
         while(timePassed<time)
         {
-            timePassed+=Time.deltaTime;
+            timePassed+=tk2dUITime.deltaTime;
             t.position = Vector3.Lerp(initial_pos,finalPos,Ease.GetValue(easeType,timePassed/time));
-            // Yields once per frame, so the move depends on Time.deltaTime and stops when
+            // Yields once per frame and counts the tk2d UI clock, so the move goes on while
             // timeScale is 0.
             yield return new WaitForEndOfFrame();
         }

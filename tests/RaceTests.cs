@@ -416,6 +416,27 @@ public class RaceTests : JobTest
         Assert.Equal(1, Time.timeScale);
     }
 
+    [Fact] // J29 with J12
+    public void TheCoinsShopOpenedAtATimeOutWithTooFewCoinsSlidesInWhileTheRaceStaysPausedAndBackTakesItOffTheEscapeStack()
+    {
+        CoinsManager.Instance.Coins = 0;
+        OpenRace();
+        Go();
+        Timer.TimeLeft = 0.05f;
+        Wait(4.4f);
+        Click("BtnContinueCoins");
+        Host.Dialog(true);
+        Wait(1);
+        ShopPanel shop = Host.Find("CoinsShop").GetComponent<ShopPanel>();
+        Assert.Equal(0, Time.timeScale);
+        Assert.Equal(Utils.SpecificCameraToWorldRect(shop.theCamera).center.y, shop.panel.transform.position.y, 2);
+        Assert.Same(shop, PanelManager.Instance.LastObject());
+        Click("BtnCoinsShopBack");
+        Wait(1);
+        Assert.False(Shown("CoinsShopPanel") || Shown("CoinsShopBlackScreen"));
+        Assert.DoesNotContain(shop, PanelManager.Instance._objectsStack);
+    }
+
     [Fact] // J29, J30, J22
     public void BackHalvesTheWaitThenEndRaceShowsTheRaceWithDoubledCoinsAndXPAndSharesAndGoesBack()
     {
