@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using DarkTonic.MasterAudio;
-using Heyzap;
 using UnityEngine;
 using Xunit;
 
@@ -147,14 +146,17 @@ public class ChooseStageTests : JobTest
         Data.Progress.coins = 100;
         Wait(1);
         Click("BtnFreeCoins");
-        Assert.Equal("300", Text("TxtCoins"));
-        HZIncentivizedAd.Reset();
-        Click("BtnFreeCoins");
-        Assert.Equal("300", Text("TxtCoins"));
+        Assert.Equal("100", Text("TxtCoins"));
         Assert.True(Shown("AdsNotAvailableWindow"));
         Click("BtnAdsNotAvailableCancel");
         Assert.False(Shown("AdsNotAvailableWindow"));
+        Wait(1.1f);
+        Click("BtnFreeCoins");
+        Assert.Equal("300", Text("TxtCoins"));
         Assert.Equal(300, Saved().coins);
+        Click("BtnFreeCoins");
+        Assert.Equal("300", Text("TxtCoins"));
+        Assert.True(Shown("AdsNotAvailableWindow"));
     }
 
     [Fact] // J10

@@ -114,8 +114,10 @@ public class RaceTests : JobTest
         Assert.Equal("Double coins for this race.", Text("TxtInfo"));
         Click("BtnInfoClose");
         Assert.False(Shown("InfoWindow"));
+        Wait(0.1f); // the ad fetched at launch has loaded
         Click("BtnFreeBoosters");
         Assert.True(Shown("TxtBoosterShieldOwned") && !Shown("TxtBoosterSpeedUpOwned"));
+        Wait(2.1f);
         Click("BtnFreeBoosters");
         Assert.True(Shown("TxtBoosterSpeedUpOwned"));
     }

@@ -198,9 +198,11 @@ public class RulesTests : GameTest
         root.SetActive(true);
         time.gameObject.SetActive(false);
 
+        Wait(1.1f);
         HeyZapManager.Instance.ShowContinueRace();
         Assert.Equal(10f, time.TimeLeft);
         root.SetActive(false);
+        Wait(2.1f);
         HeyZapManager.Instance.ShowContinueRace();
         Assert.Equal(10f, time.TimeLeft);
     }

@@ -51,6 +51,8 @@ public class StartAndSaveTests : JobTest
         Assert.Equal(0.5f, MasterAudio.PlaylistMasterVolume);
         Assert.Equal(1, billing);
         Assert.Equal(1, googlePlay);
+        Assert.False(HZInterstitialAd.IsAvailable() || HZIncentivizedAd.IsAvailable());
+        Wait(1.1f);
         Assert.True(HZInterstitialAd.IsAvailable() && HZIncentivizedAd.IsAvailable());
         Assert.True(SPFacebook.Instance.IsInited);
     }

@@ -419,6 +419,7 @@ namespace UnityEngine
         static double _time, _unscaled;
         public static float time { get { return (float)_time; } }
         internal static double exactTime { get { return _time; } }
+        internal static double exactUnscaledTime { get { return _unscaled; } }
 
         internal static void BeginFrame()
         {
