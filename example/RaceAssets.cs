@@ -8,7 +8,6 @@ public static class RaceAssets
 
     public static void Fill(DataManager dm)
     {
-        // The player's race cars; the gas stays cut until the race starts (TimeManager resumes it).
         foreach (CarPrefab cp in dm.carPrefabs)
         {
             GameObject g = Body("TopView" + cp.type, "PlayerCar", 0.9f, 1.8f);
@@ -17,8 +16,6 @@ public static class RaceAssets
             car.strifeParticles = Fx(g, "StrifeParticles");
             car.speedUpParticles = Fx(g, "SpeedUpParticles", false);
             car.shieldParticles = Fx(g, "ShieldParticles", false);
-            // The car waits for Play with its gas cut; the race countdown turns it on.
-            Ui.Set(car, "_cutGas", true);
             cp.topViewPrefab = g;
         }
         string[] models = { "Sedan", "Pickup", "Bus" };

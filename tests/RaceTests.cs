@@ -32,6 +32,17 @@ public class RaceTests : JobTest
         Wait(4.1f);
     }
 
+    /// <summary>
+    /// Stops the spawning and recycles what it spawned, so only the entities a test places meet the car
+    /// (it drives from the scene's start, so it soon reaches the first spawns).
+    /// </summary>
+    static void ClearRoad()
+    {
+        Manager<TrafficManager>.Instance.StopAllCoroutines();
+        Wait(0.05f);
+        foreach (MovingEntity m in Active<MovingEntity>()) if (m != Car) m.Disable();
+    }
+
     /// <summary>An instance of the prefab riding LANE, AHEAD units in front of the car.</summary>
     static MovingEntity Put(GameObject prefab, int lane, float ahead)
     {
@@ -159,15 +170,15 @@ public class RaceTests : JobTest
         List<MovingEntity> spawned = Active<MovingEntity>().Where(m => m != Car).ToList();
         Assert.Contains(spawned, m => m is CarTrafficSimulator);
         Assert.Contains(spawned, m => m.GetComponent<CoinHandler>() != null);
-        Assert.All(spawned, m => Assert.True(m.transform.position.y > screen.yMax, m.name + " spawned on screen"));
+        Assert.All(spawned, m => Assert.True(m.CurrPointIndex > Car.CurrPointIndex && !screen.Contains(Map.Path[m.CurrPointIndex]), m.name + " spawned on screen"));
         var coinLanes = new HashSet<float>();
         var pickupLanes = new HashSet<float>();
         for (int i = 0; i < 12; i++)
         {
             Wait(1);
+            if (i == 2) Assert.Equal("17", Text("TxtTime"));
             foreach (CollectibleHandler c in Active<CollectibleHandler>()) (c is CoinHandler ? coinLanes : pickupLanes).Add(c.GetComponent<MovingEntity>().CurrentLaneIndex);
         }
-        Assert.True(int.Parse(Text("TxtTime")) <= 8);
         Assert.True(coinLanes.Count >= 3 && pickupLanes.Count >= 3, "coins in lanes " + string.Join(",", coinLanes) + ", pickups in " + string.Join(",", pickupLanes));
         Assert.All(Active<MovingEntity>(), m => Assert.True(m.CurrPointIndex >= Car.CurrPointIndex - 9, m.name + " left behind"));
         Assert.Contains(Active<MovingEntity>(), m => m != Car && m.CurrPointIndex > Car.CurrPointIndex);
@@ -187,10 +198,11 @@ public class RaceTests : JobTest
         Assert.Equal(4, Pcm.CurrenLaneIndex);
         Wait(3);
         var offsets = new List<float>();
+        Vector3 dir = Map.GetDir(Car.CurrPointIndex);
         for (int i = 0; i < 8; i++) { Wait(0.25f); offsets.Add(Offset(Car.transform.position)); }
         Assert.All(offsets, o => Assert.InRange(o, 0.6f, 3.6f));
         Assert.True(offsets.Average() > 1.2f);
-        Assert.True(Map.GetDir(Car.CurrPointIndex).x > 0.5f, "the road has not turned yet");
+        Assert.True(Vector2.Angle(dir, Map.GetDir(Car.CurrPointIndex)) > 20, "the road has not turned");
         Assert.Equal(Car.transform.position.x, Camera.main.transform.position.x, 2);
         Assert.True(Utils.ScreenToWorldRect.Contains(Car.transform.position));
         Pcm.snapToLanes = false;
@@ -204,12 +216,14 @@ public class RaceTests : JobTest
         Data.Progress.xp = 250; // XP level 2: a coin is worth 1 + 2
         OpenRace();
         Go();
+        ClearRoad();
         int coins = CoinsManager.Instance.Coins, gems = GemsManager.Instance.Gems;
         Put(Data.gemPrefab, 2, 0.5f);
         Put(Data.coinPrefabs[0], 0, 2);
         Wait(1);
         Assert.Equal(gems + 1, GemsManager.Instance.Gems);
         Assert.Equal("0", Text("TxtRaceCoins"));
+        Put(Data.coinPrefabs[0], 1, 8); // the next lane: at full speed the pull brings it in before the car passes
         Put(Data.powerUpPrefabs.Single(p => p.name == "MagnetPickup"), 2, 0.5f);
         Wait(2);
         Assert.Equal("3", Text("TxtRaceCoins"));
@@ -221,6 +235,7 @@ public class RaceTests : JobTest
     {
         OpenRace();
         Go();
+        ClearRoad();
         Put(Data.speedUpPrefabs[0], 2, 0.5f);
         Wait(0.5f);
         Assert.True(Shown("IconBolt1") && !Shown("IconBolt2"));
