@@ -21,6 +21,12 @@ public class BoosterItem : MonoBehaviour
         btnBuy.OnClick += Buy;
     }
 
+    protected virtual void OnDisable()
+    {
+        btnInfo.OnClick -= ShowInfo;
+        btnBuy.OnClick -= Buy;
+    }
+
     protected virtual void ShowInfo()
     {
      

@@ -19,8 +19,9 @@ public class CarParticle_View : MonoBehaviour {
         if (crashEffect == null)
         {
             GameObject newParticles = Instantiate(Manager<MapManager>.Instance.crashEffectPrefab) as GameObject;
-            // isBelow places the effect half a box height up, otherwise half a box height down; z
-            // -1 puts it in front of the car.
+            newParticles.transform.parent = transform;
+            // The effect rides on the car. isBelow places it half a box height up, otherwise half a
+            // box height down; z -1 puts it in front of the car.
             newParticles.transform.localPosition = new Vector3(0, ((isBelow ? 1 : -1) * _selfCar.bc.size.y / 2), -1);
             crashEffect = newParticles.GetComponent<ParticleSystem>();
         }
@@ -39,6 +40,7 @@ public class CarParticle_View : MonoBehaviour {
         if (isActive) {
             if (speedUp == null) {
                 GameObject newParticles = Instantiate(Manager<MapManager>.Instance.speedUpEffectPrefab) as GameObject;
+                newParticles.transform.parent = transform;
                 newParticles.transform.localPosition = Vector3.zero;
                 speedUp = newParticles.GetComponent<ParticleSystem>();
             }

@@ -165,21 +165,21 @@ public class CarPhysics : MonoBehaviour,IOnRoad{
         leftJoint.transform.localEulerAngles = new Vector3(0f, 0f, wheelFactor * directionSign);
         rightJoint.transform.localEulerAngles = new Vector3(0f, 0f, wheelFactor * directionSign);
                
-        // localEulerAngles.z reads back between 0 and 360, so the below -15 checks can never be
-        // true, and any angle above 15, including a small left tilt read as 359, is set to 15.
-        if (transform.localEulerAngles.z > 15)
+        // localEulerAngles.z reads back between 0 and 360, so it is compared as a signed angle: a
+        // small left tilt read as 359 is -1.
+        if (Mathf.DeltaAngle(0, transform.localEulerAngles.z) > 15)
                 transform.localEulerAngles = new Vector3(0, 0, 15);
-        if (transform.localEulerAngles.z < -15)
+        if (Mathf.DeltaAngle(0, transform.localEulerAngles.z) < -15)
                 transform.localEulerAngles = new Vector3(0, 0, -15);
 
-        if (leftJoint.transform.localEulerAngles.z > 15)
+        if (Mathf.DeltaAngle(0, leftJoint.transform.localEulerAngles.z) > 15)
             leftJoint.transform.localEulerAngles = new Vector3(0, 0, 15);
-        if (leftJoint.transform.localEulerAngles.z < -15)
+        if (Mathf.DeltaAngle(0, leftJoint.transform.localEulerAngles.z) < -15)
             leftJoint.transform.localEulerAngles = new Vector3(0, 0, -15);
 
-        if (rightJoint.transform.localEulerAngles.z > 15)
+        if (Mathf.DeltaAngle(0, rightJoint.transform.localEulerAngles.z) > 15)
             rightJoint.transform.localEulerAngles = new Vector3(0, 0, 15);
-        if (rightJoint.transform.localEulerAngles.z < -15)
+        if (Mathf.DeltaAngle(0, rightJoint.transform.localEulerAngles.z) < -15)
             rightJoint.transform.localEulerAngles = new Vector3(0, 0, -15);
 	}
 

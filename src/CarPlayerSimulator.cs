@@ -23,7 +23,12 @@ public class CarPlayerSimulator : MovingEntity {
     /// _strifeStarted keeps a second Strife coroutine from starting while one runs, and
     /// _strifeWaitGate spaces out restarts of the strife timer by 0.3 seconds.
     /// </summary>
-    bool _strifeStarted, _strifeWaitGate, _speedUpStarted, _shieldStarted;
+    bool _strifeStarted, _strifeWaitGate, _speedUpStarted, _shieldStarted, _driftFading;
+    /// <summary>
+    /// Shields and speed-ups running; the car goes back to the PlayerCar layer when the last one
+    /// ends.
+    /// </summary>
+    int _invisibleEffects;
     [SerializeField]
     float _strifeTimeRemaining;
 
@@ -261,9 +266,10 @@ public class CarPlayerSimulator : MovingEntity {
                 MasterAudio.GrabBusByName(dirftBusName).volume = 1;
                 MasterAudio.PlaySound(driftGroupSoundName);
             }
-        } else if (MasterAudio.GrabBusByName(dirftBusName).volume != 0) { 
+        } else if (MasterAudio.GrabBusByName(dirftBusName).volume != 0 && !_driftFading) { 
             // The drift bus fades to 0 over half a second, and StopDriftLoopTraffic then stops it
-            // and pins the volume at 0, so the next drift restarts the loop.
+            // and pins the volume at 0, so the next drift restarts the loop. The fade starts once.
+            _driftFading = true;
             MasterAudio.FadeBusToVolume(dirftBusName, 0, 0.5f, StopDriftLoopTraffic);
         }
     }
@@ -278,6 +284,7 @@ public class CarPlayerSimulator : MovingEntity {
     void StopDriftLoopTraffic() {
         MasterAudio.StopBus(dirftBusName);
         MasterAudio.GrabBusByName(dirftBusName).volume = 0;
+        _driftFading = false;
     }
 
     IEnumerator StrifeWaiteGate(float v) {
@@ -288,7 +295,7 @@ public class CarPlayerSimulator : MovingEntity {
 
     /// <summary>
     /// The strife modifiers apply until the remaining time runs out or the car crashes; either way
-    /// the base stats are restored and StrifeEnded is raised.
+    /// the base stats are restored, unless a speed up is running, and StrifeEnded is raised.
     /// </summary>
     IEnumerator Strife(SpeedMod speedMod) {
         _strifeStarted = true;
@@ -309,11 +316,13 @@ public class CarPlayerSimulator : MovingEntity {
         }
         // Si me chocan durante el strife, igual debo dejar de hacer las particulas
         strifeParticles.Stop(); //Si me chocan durante el strife, igual debo dejar de hacer las particulas
-        Acceleration = Stats.acceleration;
-        MaxSpeed = Stats.maxSpeed;
-        Steering = Stats.steering;
-        DriftAmount = Stats.driftAmount;
-        DumpDrift = 1f;
+        if (!_speedUpStarted) {
+            Acceleration = Stats.acceleration;
+            MaxSpeed = Stats.maxSpeed;
+            Steering = Stats.steering;
+            DriftAmount = Stats.driftAmount;
+            DumpDrift = 1f;
+        }
         _strifeStarted = false;
         Manager<PowerUpsManager>.Instance.StrifeEnded();
     }
@@ -333,9 +342,10 @@ public class CarPlayerSimulator : MovingEntity {
         DumpDrift = 0f;
         DriftAmount = 0f;
         Rb2D.velocity = MaxSpeed * transform.up;
-        // The layer must go back to PlayerCar at the end, or the car stays out of regular
-        // collisions.
+        // The layer must go back to PlayerCar when the last shield or speed up ends, or the car
+        // stays out of regular collisions.
         gameObject.layer = LayerMask.NameToLayer("Invisible");
+        _invisibleEffects++;
         Acceleration = speedMod.acceleration;
         MaxSpeed = speedMod.maxSpeed;
         float timePassed = 0;
@@ -344,7 +354,8 @@ public class CarPlayerSimulator : MovingEntity {
             DetectCollWithCars();
             yield return new WaitForFixedUpdate();
         }
-        gameObject.layer = LayerMask.NameToLayer("PlayerCar");
+        if (--_invisibleEffects == 0)
+            gameObject.layer = LayerMask.NameToLayer("PlayerCar");
         speedUpParticles.Stop();
         speedUpParticles.gameObject.SetActive(false);
         Acceleration = Stats.acceleration;
@@ -362,13 +373,15 @@ public class CarPlayerSimulator : MovingEntity {
         shieldParticles.gameObject.SetActive(true);
         shieldParticles.Play();
         gameObject.layer = LayerMask.NameToLayer("Invisible");
+        _invisibleEffects++;
         float timePassed = 0;
         while (timePassed < duration) {
             timePassed += Time.deltaTime;
             DetectCollWithCars();
             yield return new WaitForFixedUpdate();
         }
-        gameObject.layer = LayerMask.NameToLayer("PlayerCar");
+        if (--_invisibleEffects == 0)
+            gameObject.layer = LayerMask.NameToLayer("PlayerCar");
         shieldParticles.Stop();
         shieldParticles.gameObject.SetActive(false);
         Manager<PowerUpsManager>.Instance.ShieldEnded();
@@ -384,6 +397,7 @@ public class CarPlayerSimulator : MovingEntity {
         shieldParticles.gameObject.SetActive(true);
         shieldParticles.Play();
         gameObject.layer = LayerMask.NameToLayer("Invisible");
+        _invisibleEffects++;
         while (!_justCrashed) {
             if (DetectCollWithCars())
                 break;
@@ -392,7 +406,8 @@ public class CarPlayerSimulator : MovingEntity {
         }
         //Esperamos un poco mas para asegurarse que hayan superado el coche
         yield return new WaitForSeconds(0.5f);
-        gameObject.layer = LayerMask.NameToLayer("PlayerCar");
+        if (--_invisibleEffects == 0)
+            gameObject.layer = LayerMask.NameToLayer("PlayerCar");
         shieldParticles.Stop();
         shieldParticles.gameObject.SetActive(false);
         Manager<PowerUpsManager>.Instance.ShieldEnded();

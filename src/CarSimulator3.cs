@@ -37,8 +37,8 @@ public class CarSimulator3 : MovingEntity {
         float calcDrag = Mathf.Lerp(minDrag, maxDrag, dragFactor);
 
         Vector2 pos;
-        // pos stays at zero, so steering is measured from x = 0, not from the car's position.
-        pos = new Vector2();
+        // Steering is measured from the car's position to its lane.
+        pos = transform.position;
         float l0 = Manager<MapManager>.Instance.lanes[0].position.x;
         float l1 = Manager<MapManager>.Instance.lanes[1].position.x;
         float laneDelta = Utils.GetDelta(l0, l1);

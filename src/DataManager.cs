@@ -434,12 +434,12 @@ public class DataManager : ManagerPersistent<DataManager>
     void InitProgress()
     {
      
-        // New save with Desert unlocked, written at once so the file exists.
+        // New save with Desert unlocked and no coins or gems, written at once so the file exists.
         _progress = new Progress();
 
         _progress.unlockedMaps.Add(MapType.Desert);
-        _progress.coins = 99999936;
-        _progress.gems = 99993636;
+        _progress.coins = 0;
+        _progress.gems = 0;
 
         ExportProgress();
     }

@@ -119,7 +119,7 @@ public class FacebookManager : ManagerPersistent<FacebookManager>
             SendDataToServer();
          
             if (!ManagerPersistent<DataManager>.Instance.Progress.facebookCoinsAwarded) {
-                ManagerPersistent<CoinsManager>.Instance.AddCoins(ManagerPersistent<DataManager>.Instance.noOfCoinsRewardForAds);
+                ManagerPersistent<GemsManager>.Instance.AddGems(ManagerPersistent<DataManager>.Instance.facebookNoOfGems);
                 ManagerPersistent<DataManager>.Instance.Progress.facebookCoinsAwarded = true;
                 ManagerPersistent<DataManager>.Instance.ExportProgress();
             }
@@ -156,7 +156,7 @@ public class FacebookManager : ManagerPersistent<FacebookManager>
         form.AddField("birthday", SPFacebook.Instance.userInfo.Birthday.ToShortDateString());
         form.AddField("gender", SPFacebook.Instance.userInfo.Gender.ToString());
 
-        WWW www = new WWW("http://gamesdb.example/adrenalineracing/savefbdata.php", form);
+        WWW www = new WWW("https://gamesdb.example/adrenalineracing/savefbdata.php", form);
         yield return www;
 
         if (www.error != null)

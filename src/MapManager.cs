@@ -56,6 +56,9 @@ public class MapManager : Manager<MapManager>, PanelManager.EscapeEnabled {
     private Vector2 _prevDir;
 
     private int _lastCoins;
+    // What the saves of this race have credited so far, so a time-out after a continue credits
+    // only what was won since.
+    private int _savedCoins, _savedXP;
     private int _playerPathPointIndex;
     private float _playerF;
     private int _currCheckpointIndex = -1;
@@ -72,16 +75,18 @@ public class MapManager : Manager<MapManager>, PanelManager.EscapeEnabled {
         }
         ManagerPersistent<DataManager>.Instance.Progress.lastCoins = _lastCoins;
         if (Manager<PowerUpsManager>.Instance.HasBoosterCoins) {
-            ManagerPersistent<CoinsManager>.Instance.AddCoins(_lastCoins);
+            ManagerPersistent<CoinsManager>.Instance.AddCoins(_lastCoins - _savedCoins);
         }
+        _savedCoins = _lastCoins;
 
         ManagerPersistent<DataManager>.Instance.Progress.lastXP = (int)(Distance + _lastCoins);
 
 		if (Manager<PowerUpsManager>.Instance.HasBoosterXP) {
-			ManagerPersistent<DataManager>.Instance.Progress.xp += 2 * ManagerPersistent<DataManager>.Instance.Progress.lastXP;
+			ManagerPersistent<DataManager>.Instance.Progress.xp += 2 * (ManagerPersistent<DataManager>.Instance.Progress.lastXP - _savedXP);
 		} else {
-			ManagerPersistent<DataManager>.Instance.Progress.xp += ManagerPersistent<DataManager>.Instance.Progress.lastXP;
+			ManagerPersistent<DataManager>.Instance.Progress.xp += ManagerPersistent<DataManager>.Instance.Progress.lastXP - _savedXP;
 		}
+		_savedXP = ManagerPersistent<DataManager>.Instance.Progress.lastXP;
 
 
         ManagerPersistent<GooglePlayManagerByWelnetor>.Instance.SaveDistanceToLeaderboard(ManagerPersistent<DataManager>.Instance.Progress.lastDistance);
@@ -226,19 +231,19 @@ public class MapManager : Manager<MapManager>, PanelManager.EscapeEnabled {
     public PathPoint GetClosestPathPoint(Vector3 pos, int lastIndex) {
         Vector2 posXY = new Vector2(pos.x, pos.y);
 
-        if (lastIndex > 0 && lastIndex < Path.Count) {
+        if (lastIndex > 0 && lastIndex < Path.Count - 1) {
 
             Vector2 AAA = pos - Path[lastIndex];
             Vector2 BBB = pos - Path[lastIndex + 1];
 
             while (AAA.magnitude >= BBB.magnitude) {
+                if (lastIndex >= Path.Count - 2) {
+                    break;
+                }
+
                 lastIndex++;
                 AAA = pos - Path[lastIndex];
                 BBB = pos - Path[lastIndex + 1];
-
-                if (lastIndex >= Path.Count + 1) {
-                    break;
-                }
             }
         }
 
@@ -271,9 +276,8 @@ public class MapManager : Manager<MapManager>, PanelManager.EscapeEnabled {
 
     public PathPoint PathPoint(int i) {
         PathPoint p = new PathPoint();
-        if (Path.Count < i) {
-            i = 0;
-            for (; i < Path.Count - i + 1; i++) {
+        if (Path.Count <= i) {
+            for (int j = Path.Count; j <= i; j++) {
                 AddNewPathPoint();
             }
         }

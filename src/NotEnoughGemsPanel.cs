@@ -31,8 +31,8 @@ public class NotEnoughGemsPanel : Panel {
     }
 
 	/// <summary>
-	/// Every close path, including Cancel, raises evtDeclined, so a purchase path that calls Hide
-	/// also fires it after evtAccepted.
+	/// Every close through Hide, including Cancel, raises evtDeclined; the purchase path closes
+	/// with base.Hide, so it raises only evtAccepted.
 	/// </summary>
 	public override void Hide(){
         if (evtDeclined != null)
@@ -48,7 +48,7 @@ public class NotEnoughGemsPanel : Panel {
 		// Subscribers to evtAccepted run before the gems panel opens.
 		ManagerPersistent<GemsManager>.Instance.ShowGemsPanel();
 
-        Hide();
+        base.Hide();
     }
     void Start () {
         // Calls base.Hide directly so the initial hide does not raise evtDeclined.

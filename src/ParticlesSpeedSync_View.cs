@@ -39,9 +39,9 @@ public class ParticlesSpeedSync_View : MonoBehaviour {
                     particlesSystems[i].Play();
                 }
                 ParticleSystem.VelocityOverLifetimeModule velocityOverLifetime = particlesSystems[i].velocityOverLifetime;
-                // While unpaused, the y velocity curve is replaced with an empty MinMaxCurve every
+                // While unpaused, the y velocity is set back to the system's starting value every
                 // frame.
-                velocityOverLifetime.y = new ParticleSystem.MinMaxCurve();
+                velocityOverLifetime.y = new ParticleSystem.MinMaxCurve(yVelocities[i]);
             }
         }
 	}

@@ -14,7 +14,7 @@ public class SpeedUp_View : MonoBehaviour {
     IOnRoad car_view;
     bool isSpeedUpActive;
     bool disableTest;
-    float ratio;
+    float ratio = 0.5f;
 
     float timePassed;
 

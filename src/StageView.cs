@@ -33,8 +33,7 @@ public class StageView : MonoBehaviour
     }
 
     /// <summary>
-    /// Handlers are added on every enable and nothing here removes them, so each disable and
-    /// re-enable cycle adds one more subscription.
+    /// Handlers are added on every enable and removed on every disable.
     /// </summary>
     void OnEnable()
     {
@@ -43,6 +42,15 @@ public class StageView : MonoBehaviour
         
         if(btnUnlock != null)
          btnUnlock.OnClick += Unlock;
+    }
+
+    void OnDisable()
+    {
+        if(btnPlay != null)
+          btnPlay.OnClick -= BtnPlayClicked;
+
+        if(btnUnlock != null)
+         btnUnlock.OnClick -= Unlock;
     }
 
     /// <summary>

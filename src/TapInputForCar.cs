@@ -8,6 +8,8 @@ public class TapInputForCar : InputForCar
 
     bool _leftIsPress;
     bool _rightIsPress;
+    Coroutine _leftRoutine;
+    Coroutine _rightRoutine;
 
     public float ratioFromMargin = 0.2f;
     public float time = 0.1f;
@@ -49,7 +51,10 @@ public class TapInputForCar : InputForCar
     void RightDoDown()
     {
         _rightIsPress = true;
-        StartCoroutine(DoRightRoutine(time));
+        // A press before the last routine's wait is over replaces that routine.
+        if (_rightRoutine != null)
+            StopCoroutine(_rightRoutine);
+        _rightRoutine = StartCoroutine(DoRightRoutine(time));
     }
 
     /// <summary>
@@ -79,7 +84,9 @@ public class TapInputForCar : InputForCar
     void LeftDoDown()
     {
         _leftIsPress = true;
-        StartCoroutine(DoLeftRoutine(time));
+        if (_leftRoutine != null)
+            StopCoroutine(_leftRoutine);
+        _leftRoutine = StartCoroutine(DoLeftRoutine(time));
     }
 
     void LeftOnUp()

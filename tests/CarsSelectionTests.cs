@@ -115,6 +115,7 @@ public class CarsSelectionTests : JobTest
     [Fact] // J19
     public void WithNoEnergyPlayOffersTheEnergyShopWhoseFreezeLetsThePlayerPlay()
     {
+        Data.Progress.gems = 50;
         Data.Progress.energyLevel = 0;
         Data.Progress.lastTimeWhenEnergyUsed = DateTimeOffset.Now;
         OpenCars();

@@ -40,10 +40,13 @@ public class ChooseStageTests : JobTest
     [Fact] // J5
     public void EnoughGemsUnlockTheStageAndRedrawItsCard()
     {
-        Data.Progress.gems = 30;
+        Data.Progress.gems = 50;
         Wait(1);
+        GameObject card = Host.Find("StageCard(Clone)#2");
+        card.SetActive(false);
+        card.SetActive(true);
         Click("BtnUnlock");
-        Assert.Equal("10", Text("TxtGems"));
+        Assert.Equal("30", Text("TxtGems")); // charged once after the card was disabled and enabled again
         Assert.Equal("City", Text("TxtStageTitle#2"));
         Assert.True(Shown("BtnPlay#2"));
         Assert.Contains(MapType.City, Saved().unlockedMaps);
@@ -54,12 +57,17 @@ public class ChooseStageTests : JobTest
     {
         Data.Progress.gems = 10;
         Wait(1);
+        NotEnoughGemsPanel panel = Host.Find("NotEnoughGemsPanel").GetComponent<NotEnoughGemsPanel>();
+        int accepted = 0, declined = 0;
+        panel.evtAccepted += () => accepted++;
+        panel.evtDeclined += () => declined++;
         Click("BtnUnlock");
         Assert.True(Shown("NotEnoughGemsWindow"));
         Click("BtnNotEnoughGemsCancel");
         Assert.False(Shown("NotEnoughGemsWindow"));
         Click("BtnUnlock");
         Click("BtnNotEnoughGemsBuy");
+        Assert.Equal((1, 1), (accepted, declined)); // Buy raises only evtAccepted
         Assert.False(Shown("NotEnoughGemsWindow"));
         Assert.True(Shown("GemsShopPanel"));
         Assert.Equal("???", Text("TxtStageTitle#2"));
@@ -69,6 +77,8 @@ public class ChooseStageTests : JobTest
     [Fact] // J6
     public void TopBarShowsCurrenciesEnergyAndXPAndFollowsChanges()
     {
+        Data.Progress.coins = 36;
+        Data.Progress.gems = 100;
         Data.Progress.xp = 250;
         Data.Progress.energyLevel = 3;
         Data.Progress.lastTimeWhenEnergyUsed = DateTimeOffset.Now.AddSeconds(-40);
@@ -82,8 +92,8 @@ public class ChooseStageTests : JobTest
         Assert.False(Shown("IconEnergyFrozen"));
         CoinsManager.Instance.AddCoins(64);
         GemsManager.Instance.RemoveGems(36);
-        Assert.Equal("100000000", Text("TxtCoins"));
-        Assert.Equal("99993600", Text("TxtGems"));
+        Assert.Equal("100", Text("TxtCoins"));
+        Assert.Equal("64", Text("TxtGems"));
     }
 
     [Fact] // J7

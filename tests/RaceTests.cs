@@ -121,8 +121,12 @@ public class RaceTests : JobTest
         Click("BtnBuyBoosterXP");
         Assert.True(Shown("NotEnoughGemsWindow") && !Shown("TxtBoosterXPOwned"));
         Click("BtnNotEnoughGemsCancel");
+        GameObject panel = Host.Find("StartPanel");
+        panel.SetActive(false);
+        panel.SetActive(true);
         Click("BtnInfoBoosterCoins");
         Assert.Equal("Double coins for this race.", Text("TxtInfo"));
+        Assert.Single(PanelManager.Instance._objectsStack, o => o is InfoPanel); // one tap, one info panel after the panel came back
         Click("BtnInfoClose");
         Assert.False(Shown("InfoWindow"));
         Wait(0.1f); // the ad fetched at launch has loaded
@@ -136,6 +140,7 @@ public class RaceTests : JobTest
     [Fact] // J22
     public void BoughtBoostersRaiseTheShieldFireTheSpeedUpAndAddASecondPerCheckpointAtTheStart()
     {
+        CoinsManager.Instance.Coins = 1000;
         OpenRace();
         Click("BtnBuyBoosterShield");
         Click("BtnBuyBoosterSpeedUp");
@@ -274,6 +279,29 @@ public class RaceTests : JobTest
         Assert.False(Shown("ShieldParticles"));
     }
 
+    [Fact] // J25, J26
+    public void AStrifeOrAShieldEndingDuringASpeedUpLeavesItsBoostAndInvisibility()
+    {
+        OpenRace();
+        Go();
+        ClearRoad();
+        Put(Data.normalCars[0].topViewPrefab, 2, 4);
+        Wait(0.2f);
+        Assert.True(Shown("StrifeBar"));
+        Put(Data.powerUpPrefabs.Single(p => p.name == "ShieldPickup"), 2, 0.5f);
+        Wait(1);
+        foreach (float ahead in new[] { 0.5f, 0.5f, 1 }) Put(Data.speedUpPrefabs[0], 2, ahead);
+        Wait(3.5f); // the strife has timed out, the speed-up goes on
+        Assert.False(Shown("StrifeCombo"));
+        Assert.Equal(1.5f * Data.CurrentCar.MaxSpeed.CurrentLevel.value, Car.MaxSpeed, 3);
+        Wait(1); // the shield has ended, the speed-up goes on
+        Assert.False(Shown("ShieldParticles"));
+        Assert.Equal(LayerMask.NameToLayer("Invisible"), Car.gameObject.layer);
+        Wait(1.2f);
+        Assert.Equal(LayerMask.NameToLayer("PlayerCar"), Car.gameObject.layer);
+        Assert.Equal(Data.CurrentCar.MaxSpeed.CurrentLevel.value, Car.MaxSpeed);
+    }
+
     [Fact] // J26
     public void TrafficKeepsItsLaneSlowerThanThePlayerAndBrakesBehindAnotherCar()
     {
@@ -396,6 +424,7 @@ public class RaceTests : JobTest
     [Fact] // J29
     public void TimeOutCutsTheGasSavesTheRaceAndOffersMoreTimeForCoinsAtADoublingPriceOrForAVideo()
     {
+        CoinsManager.Instance.Coins = 100;
         OpenRace();
         Go();
         Wait(2);
@@ -428,6 +457,8 @@ public class RaceTests : JobTest
         Timer.TimeLeft = 0.05f;
         Wait(4.4f);
         Assert.Equal("50", Text("TxtContinueCoins"));
+        saved = Saved();
+        Assert.Equal(saved.lastXP, saved.xp); // the second time-out credits only the XP won since the first
         Click("BtnContinueVideo");
         Assert.True(!Shown("ContinueRaceWindow") && Shown("HUD"));
         Assert.Equal(1, Time.timeScale);
@@ -461,6 +492,7 @@ public class RaceTests : JobTest
         SPFacebook.OnAuthCompleteAction += r => logins++;
         Data.Progress.xp = 250; // XP level 2: a coin is worth 3
         Data.Progress.bestDistance = 5000;
+        Data.Progress.gems = 20;
         OpenRace();
         Click("BtnBuyBoosterXP");
         Click("BtnBuyBoosterCoins");

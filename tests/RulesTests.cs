@@ -154,6 +154,12 @@ public class RulesTests : GameTest
         Assert.Equal((6, 0.25f), (after.index, (float)Math.Round(after.f, 4)));
         Assert.Equal(12.5f, after.smoothPoint.y, 4);
         Assert.Equal(40, map.Path.Count);
+
+        foreach (int last in new[] { 37, 38 }) // near the end, the car ahead of the last point
+            Assert.Equal(38, map.GetClosestPathPoint(new Vector3(0, 90, 0), last).index);
+        PathPoint end = map.PathPoint(40), beyond = map.PathPoint(45);
+        Assert.Equal((40, 45, 46), (end.index, beyond.index, map.Path.Count));
+        Assert.Equal(map.Path[45], beyond.point);
     }
 
     [Fact]

@@ -63,6 +63,7 @@ public class ShopTests : JobTest
     [Fact] // J13 with J2
     public void EnergyBoughtInTheShopIsSaved()
     {
+        Data.Progress.gems = 20;
         Data.Progress.energyLevel = 3;
         Data.Progress.lastTimeWhenEnergyUsed = DateTimeOffset.Now;
         Wait(1);
@@ -75,18 +76,19 @@ public class ShopTests : JobTest
     public void GemsShopShowsBuyAndGoesToBillingWhichAddsGemsOnlyWhenPaid()
     {
         AndroidInAppPurchaseManager.Client.AddProduct("gems_medium", "$4.99");
+        Data.Progress.gems = 36;
         Wait(1);
         Click("BtnGems");
         Assert.Equal(new[] { "100", "500", "1200" }, Texts("TxtGemsPack{0}Value"));
         Assert.Equal("BUY", Text("TxtGemsPack0Price"));
         Click("BtnGemsPack1");
-        Assert.Equal("99993636", Text("TxtGems"));
+        Assert.Equal("36", Text("TxtGems"));
         Assert.True(Shown("GemsShopPanel"));
         AndroidInAppPurchaseManager.Client.NextPurchaseSucceeds = true;
         Click("BtnGemsPack1");
         Wait(1);
-        Assert.Equal("99994136", Text("TxtGems"));
-        Assert.Equal(99994136, Saved().gems);
+        Assert.Equal("536", Text("TxtGems"));
+        Assert.Equal(536, Saved().gems);
         Assert.False(Shown("GemsShopPanel"));
     }
 

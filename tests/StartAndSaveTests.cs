@@ -46,7 +46,7 @@ public class StartAndSaveTests : JobTest
         Assert.Equal("Loading", Engine.ActiveScene);
         Wait(1);
         Assert.Equal("ChooseStage", Engine.ActiveScene);
-        Assert.Equal(99999936, Saved().coins);
+        Assert.Equal((0, 0), (Saved().coins, Saved().gems)); // a new player starts with no coins or gems
         Assert.Equal(0.5f, MasterAudio.MasterVolumeLevel);
         Assert.Equal(0.5f, MasterAudio.PlaylistMasterVolume);
         Assert.Equal(1, billing);
@@ -93,7 +93,7 @@ public class StartAndSaveTests : JobTest
         File.WriteAllText(Path.Combine(SaveDir, "Progress.json"), Convert.ToBase64String(Encoding.UTF8.GetBytes("{\"coins\":5}")));
         Host.Boot(SaveDir);
         Wait(1);
-        Assert.Equal("99999936", Text("TxtCoins"));
-        Assert.Equal(99993636, Saved().gems);
+        Assert.Equal("0", Text("TxtCoins"));
+        Assert.Equal(0, Saved().gems);
     }
 }

@@ -172,6 +172,12 @@ namespace UnityEngine
         public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
         public static float Clamp01(float v) { return Clamp(v, 0, 1); }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+        // The shortest turn from current to target, between -180 and 180 degrees.
+        public static float DeltaAngle(float current, float target)
+        {
+            float d = (float)Math.IEEERemainder(target - current, 360);
+            return d == -180 ? 180 : d;
+        }
     }
 
     [Serializable]
