@@ -11,6 +11,15 @@ public class BoosterSpeedUp : BoosterItem
         Manager<PowerUpsManager>.Instance.evtBoosterFreeSpeed += ShowIsOwned;
     }
 
+    protected override void OnDisable()
+    {
+        base.OnDisable();
+        if (Manager<PowerUpsManager>.Instance != null)
+        {
+            Manager<PowerUpsManager>.Instance.evtBoosterFreeSpeed -= ShowIsOwned;
+        }
+    }
+
     protected override void Buy()
     {
         // Paid with coins; a balance exactly equal to the price is not enough.

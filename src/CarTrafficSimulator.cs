@@ -108,7 +108,7 @@ public class CarTrafficSimulator : MovingEntity
         dynamicSoundGroup.busName = busName;
         dynamicSoundGroup.name = soundGroupName;
 
-        return MasterAudio.CreateNewSoundGroup(dynamicSoundGroup, driftGroupSoundName, false);
+        return MasterAudio.CreateNewSoundGroup(dynamicSoundGroup, soundGroupName, false);
     }
 
     protected override void FixedUpdate()

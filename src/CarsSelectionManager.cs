@@ -177,15 +177,18 @@ public class CarsSelectionManager : Manager<CarsSelectionManager>
 		// cars don't flicker. With the current car 300 away, another must be under 240.
 		float firstDeltaX = carX > selectorX ? carX - selectorX : selectorX - carX;
 
+		// Among the cars that qualify, the nearest one is taken.
+		float nearestDeltaX = firstDeltaX * 0.8f;
 		for (int i = 0; i < carsTransforms.Count; i++)
 		{
 			carX = carsTransforms[i].position.x;
 			float deltaX = carX > selectorX ? carX - selectorX : selectorX - carX;
 
 			//0.8f hardcoded
-			if (deltaX < firstDeltaX * 0.8f)
+			if (deltaX < nearestDeltaX)
 			{
 				selectedCarIndex = i;
+				nearestDeltaX = deltaX;
 			}
 		}
 

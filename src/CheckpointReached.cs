@@ -9,6 +9,14 @@ public class CheckpointReached : MonoBehaviour
         Manager<MapManager>.Instance.evtCheckpointPassed += CheckpointPassed;
     }
 
+    private void OnDisable()
+    {
+        if (Manager<MapManager>.Instance != null)
+        {
+            Manager<MapManager>.Instance.evtCheckpointPassed -= CheckpointPassed;
+        }
+    }
+
     private void CheckpointPassed()
     {
         // Only ever shows the notice; nothing in this class hides it.

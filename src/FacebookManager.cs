@@ -64,7 +64,6 @@ public class FacebookManager : ManagerPersistent<FacebookManager>
         SPFacebook.OnFocusChangedAction += OnFocusChanged;
         SPFacebook.OnUserDataRequestCompleteAction += OnUserDataLoaded;
         SPFacebook.OnAuthCompleteAction += OnAuth;
-        SPFacebook.OnUserDataRequestCompleteAction += OnUserDataLoaded;
         SPFacebook.Instance.Init();
     }
 

@@ -25,7 +25,7 @@ public class KeeDistance_View : MonoBehaviour {
         // rotation.
         hits = Physics2D.BoxCastAll(new Vector2(transform.position.x,transform.position.y + _bc.size.y), 
             _bc.size,
-            transform.localScale.z,
+            transform.localEulerAngles.z,
             Vector2.zero,
             Mathf.Infinity,
             Manager<MapManager>.Instance.allCarsMask);

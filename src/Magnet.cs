@@ -15,8 +15,8 @@ public class Magnet : MonoBehaviour {
     bool _alreadyCollected = false;
     void OnTriggerEnter2D(Collider2D other) {
         
-        // Only the player car can pick it up.
-        if (other.gameObject == Manager<PlayerCarManager>.Instance.Car.gameObject) {
+        // Only the player car can pick it up, and only once.
+        if (!_alreadyCollected && other.gameObject == Manager<PlayerCarManager>.Instance.Car.gameObject) {
             CollectibleAttractor attractor = other.gameObject.GetComponentInChildren<CollectibleAttractor>();
             GameObject attractorPrefab = Manager<PlayerCarManager>.Instance.coinAttractorPrefab;
             if (attractorPrefab != null)

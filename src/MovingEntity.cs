@@ -264,6 +264,7 @@ public class MovingEntity : MonoBehaviour, ICar, IRecycleble
         {
             evtDisable();
         }
+        _isDisabled = true;
         gameObject.SetActive(false);
     }
 
@@ -338,7 +339,7 @@ public class MovingEntity : MonoBehaviour, ICar, IRecycleble
         // Lane 2 is the centre lane. For example, lane 4 is offset two lane widths along crossDir
         // and lane 0 two widths the opposite way.
         transform.position = new Vector3(nextPathPointAterPlayer.point.x, nextPathPointAterPlayer.point.y, transform.position.z) + (CurrentLaneIndex - 2) * Manager<MapManager>.Instance.LaneWidth * crossDir;
-        transform.rotation = Quaternion.FromToRotation(transform.up, dir);
+        transform.rotation = Quaternion.FromToRotation(Vector3.up, dir);
         InitRb2D(dir);
     }
 
@@ -365,7 +366,7 @@ public class MovingEntity : MonoBehaviour, ICar, IRecycleble
         PathPoint nextPathPoint = Manager<MapManager>.Instance.GetClosestPathPoint(transform.position, car.CurrPointIndex);
         CurrPointIndex = nextPathPoint.index;
         dir = Manager<MapManager>.Instance.GetDir(CurrPointIndex, nextPathPoint.f);
-        transform.rotation = Quaternion.FromToRotation(transform.up, dir);
+        transform.rotation = Quaternion.FromToRotation(Vector3.up, dir);
 
         InitRb2D(dir);
     }

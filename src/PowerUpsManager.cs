@@ -274,6 +274,14 @@ public class PowerUpsManager : Manager<PowerUpsManager>
         Manager<MapManager>.Instance.evtStartRace += StartRace;
     }
 
+    void OnDisable()
+    {
+        if (Manager<MapManager>.Instance != null)
+        {
+            Manager<MapManager>.Instance.evtStartRace -= StartRace;
+        }
+    }
+
 
     void StartRace()
     {

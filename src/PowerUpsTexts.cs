@@ -10,10 +10,17 @@ public class PowerUpsTexts : MonoBehaviour {
 
     void OnEnable()
     {
-        // Subscribed without a matching unsubscribe, so a disable and enable adds a second
-        // handler.
         PowerUpsManager.Instance.evtShieldUp += ShieldUp;
         PowerUpsManager.Instance.evtSpeedUp += SpeedUp;
+    }
+
+    void OnDisable()
+    {
+        if (PowerUpsManager.Instance != null)
+        {
+            PowerUpsManager.Instance.evtShieldUp -= ShieldUp;
+            PowerUpsManager.Instance.evtSpeedUp -= SpeedUp;
+        }
     }
 
     void SpeedUp(int i)

@@ -126,13 +126,14 @@ public class ShopPanel : Panel {
 
     /// <summary>
     /// base.Show runs on every call, but the slide only starts when the panel is hidden, so
-    /// repeated clicks do not restart it.
+    /// repeated clicks do not restart it. A hide slide still running is stopped.
     /// </summary>
     public override void Show()
     {
         base.Show();
         if (!isShown)
         {
+            StopAllCoroutines();
             panel.gameObject.SetActive(true);
             btnBack.gameObject.SetActive(true);
             blackScreen.gameObject.SetActive(true);

@@ -16,6 +16,15 @@ public class SpeedUpStarDust : MonoBehaviour {
 
     }
 
+    void OnDisable()
+    {
+        if (PowerUpsManager.Instance != null)
+        {
+            PowerUpsManager.Instance.evtSpeedUp -= SpeedUp;
+            PowerUpsManager.Instance.evtSpeedUpEnded -= SpeedUpEnded;
+        }
+    }
+
     void SpeedUp(int obj)
     {
         starDust.Play();

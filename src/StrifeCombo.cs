@@ -16,6 +16,16 @@ public class StrifeCombo : MonoBehaviour {
          Manager<PowerUpsManager>.Instance.evtStrifeTimeUpdate += StrifeTimeUpdate;
      }
 
+     void OnDisable()
+     {
+         if (Manager<PowerUpsManager>.Instance != null)
+         {
+             Manager<PowerUpsManager>.Instance.evtStrifeStarted -= StrifeStarted;
+             Manager<PowerUpsManager>.Instance.evtStrifeEnded -= StrifeEnded;
+             Manager<PowerUpsManager>.Instance.evtStrifeTimeUpdate -= StrifeTimeUpdate;
+         }
+     }
+
      void StrifeTimeUpdate(float t)
      {
          // t is used directly as the clipped width fraction, so it is expected to fall between 0

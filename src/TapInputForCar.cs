@@ -24,6 +24,19 @@ public class TapInputForCar : InputForCar
         Manager<MapManager>.Instance.evtStartRace += StartRace;
     }
 
+    void OnDisable()
+    {
+        left.OnDown -= LeftDoDown;
+        left.OnUp -= LeftOnUp;
+        right.OnDown -= RightDoDown;
+        right.OnUp -= RightDoUp;
+
+        if (Manager<MapManager>.Instance != null)
+        {
+            Manager<MapManager>.Instance.evtStartRace -= StartRace;
+        }
+    }
+
     void StartRace()
     {
 
@@ -37,9 +50,9 @@ public class TapInputForCar : InputForCar
         // Each collider covers half the screen, offset back toward the centre line so the two
         // halves meet.
         bLeft.size = new Vector2(screenInGUI.width / 2f, screenInGUI.height);
-        bLeft.offset = new Vector2(ratioFromMargin * screenInGUI.width / 4, 0);
+        bLeft.offset = new Vector2((0.25f - ratioFromMargin) * screenInGUI.width, 0);
         bRight.size = new Vector2(screenInGUI.width / 2f, screenInGUI.height);
-        bRight.offset = new Vector2(-ratioFromMargin * screenInGUI.width / 4, 0);
+        bRight.offset = new Vector2(-(0.25f - ratioFromMargin) * screenInGUI.width, 0);
 
         left.gameObject.SetActive(true);
         right.gameObject.SetActive(true);

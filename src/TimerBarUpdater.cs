@@ -14,6 +14,14 @@ public class TimerBarUpdater : MonoBehaviour {
         Manager<TimeManager>.Instance.evtTimeAdded += TimeAdded;
 	}
 
+    void OnDisable()
+    {
+        if (Manager<TimeManager>.Instance != null)
+        {
+            Manager<TimeManager>.Instance.evtTimeAdded -= TimeAdded;
+        }
+    }
+
     void Start()
     {
         maxTime = Manager<MapManager>.Instance.CheckPointData.startTime;
