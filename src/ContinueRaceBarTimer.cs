@@ -19,6 +19,11 @@ public class ContinueRaceBarTimer : MonoBehaviour
         btn.OnClick += OnClick;
     }
 
+    private void OnDisable()
+    {
+        btn.OnClick -= OnClick;
+    }
+
     void OnClick()
     {
         Debug.Log("aici");

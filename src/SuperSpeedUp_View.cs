@@ -14,6 +14,14 @@ public class SuperSpeedUp_View : MonoBehaviour {
         UpdateBolts(Manager<PowerUpsManager>.Instance.NoOfBolts);
     }
 
+    private void OnDisable()
+    {
+        if (Manager<PowerUpsManager>.Instance != null)
+        {
+            Manager<PowerUpsManager>.Instance.evtNoOfBoltsUpdated -= UpdateBolts;
+        }
+    }
+
     private void UpdateBolts(int obj)
     {
         for(int i = 0; i < bolts.Count; i++)
