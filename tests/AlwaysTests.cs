@@ -3,9 +3,9 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class AlwaysTests : JobTest
+public class AlwaysTests : PlayTest
 {
-    [Fact] // J31
+    [Fact]
     public void EnergyComesBackOnePointPerRechargeTimeUpToTheMaximum()
     {
         Data.Progress.energyLevel = 2;
@@ -20,7 +20,7 @@ public class AlwaysTests : JobTest
         Assert.Equal(5, Saved().energyLevel);
     }
 
-    [Fact] // J31
+    [Fact]
     public void AFreezeEndsAfterTwelveHours()
     {
         Data.Progress.isEnergyFreezed = true;
@@ -34,7 +34,7 @@ public class AlwaysTests : JobTest
         Assert.False(Saved().isEnergyFreezed);
     }
 
-    [Fact] // J31
+    [Fact]
     public void BackgroundSchedulesTheNotificationsAndComingBackCancelsThem()
     {
         Wait(1);
@@ -52,7 +52,7 @@ public class AlwaysTests : JobTest
         Assert.Empty(scheduled);
     }
 
-    [Fact] // J32
+    [Fact]
     public void AnInterstitialShowsThreeSecondsAfterStartThenOnASceneLoadOnceTheIntervalHasPassed()
     {
         int shown = 0;
@@ -72,7 +72,7 @@ public class AlwaysTests : JobTest
         Assert.Equal(2, shown);
     }
 
-    [Fact] // J32
+    [Fact]
     public void NoInterstitialOnceAdsAreDisabled()
     {
         int shown = 0;
@@ -84,7 +84,7 @@ public class AlwaysTests : JobTest
         Assert.Equal(0, shown);
     }
 
-    [Fact] // J33
+    [Fact]
     public void EscapeClosesTheTopOpenPanelFirst()
     {
         Wait(1);
@@ -100,7 +100,7 @@ public class AlwaysTests : JobTest
         Assert.Equal("Exit", AndroidDialog.Current.Title);
     }
 
-    [Fact] // J33
+    [Fact]
     public void EscapeClosesAnOpenShopInCarsSelectionBeforeLeaving()
     {
         Wait(1);

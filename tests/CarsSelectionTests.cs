@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
-public class CarsSelectionTests : JobTest
+public class CarsSelectionTests : PlayTest
 {
     static void OpenCars()
     {
@@ -37,7 +37,7 @@ public class CarsSelectionTests : JobTest
         return JsonConvert.DeserializeObject<List<Car>>(Encoding.UTF8.GetString(Convert.FromBase64String(s.Substring(0, s.Length - 1))));
     }
 
-    [Fact] // J15
+    [Fact]
     public void CarouselStartsOnTheSavedCarAndSelectsTheCarScrolledToTheSelector()
     {
         Data.Progress.currentCarIndex = 2;
@@ -54,7 +54,7 @@ public class CarsSelectionTests : JobTest
         AssertSelected(1, "CAMARO");
     }
 
-    [Fact] // J16
+    [Fact]
     public void StatViewsShowBarMarksPriceAndBuyLockedOrMaxForTheSelectedCar()
     {
         Data.Cars[0].Handling.CurrentLevelIndex = 4;
@@ -73,7 +73,7 @@ public class CarsSelectionTests : JobTest
         Assert.Equal(5, Host.Find("StatViewHandling").GetComponentsInChildren<tk2dUIMask>().Length);
     }
 
-    [Fact] // J17
+    [Fact]
     public void UpgradeTakesCoinsRaisesTheLevelSavesAndRedrawsAndTooFewCoinsOfferTheCoinsShop()
     {
         CoinsManager.Instance.Coins = 1000;
@@ -92,7 +92,7 @@ public class CarsSelectionTests : JobTest
         Assert.True(Shown("CoinsShopPanel"));
     }
 
-    [Fact] // J18
+    [Fact]
     public void BuyingACarUnlocksItForItsPriceAndTooFewCoinsOfferTheCoinsShop()
     {
         CoinsManager.Instance.Coins = 6300;
@@ -112,7 +112,7 @@ public class CarsSelectionTests : JobTest
         Assert.False(Data.Cars[2].IsUnlocked);
     }
 
-    [Fact] // J19
+    [Fact]
     public void WithNoEnergyPlayOffersTheEnergyShopWhoseFreezeLetsThePlayerPlay()
     {
         Data.Progress.gems = 50;
@@ -133,7 +133,7 @@ public class CarsSelectionTests : JobTest
         Assert.Equal("GamePlay", Engine.ActiveScene);
     }
 
-    [Fact] // J19
+    [Fact]
     public void PlayWithALockedCarAsksToBuyItNoClosesYesBuysSavesItAsCurrentAndRaces()
     {
         CoinsManager.Instance.Coins = 6000;
@@ -156,7 +156,7 @@ public class CarsSelectionTests : JobTest
         Assert.Equal(1, Saved().currentCarIndex);
     }
 
-    [Fact] // J20
+    [Fact]
     public void EscapeGoesBackToChooseStage()
     {
         OpenCars();

@@ -4,9 +4,9 @@ using DarkTonic.MasterAudio;
 using UnityEngine;
 using Xunit;
 
-public class ChooseStageTests : JobTest
+public class ChooseStageTests : PlayTest
 {
-    [Fact] // J3
+    [Fact]
     public void StageCardsStandInARowShowingUnlockedAndLockedStages()
     {
         Data.Progress.xp = 100; // XP level 1: City (level 2) unlocks by itself
@@ -25,7 +25,7 @@ public class ChooseStageTests : JobTest
         Assert.Contains(MapType.City, Data.Progress.unlockedMaps);
     }
 
-    [Fact] // J4
+    [Fact]
     public void PlayMakesTheStagesLocationCurrentAndOpensCarsSelection()
     {
         Data.Progress.xp = 100;
@@ -37,7 +37,7 @@ public class ChooseStageTests : JobTest
         Assert.Equal("DOWNTOWN RUSH", Text("TxtLocationName"));
     }
 
-    [Fact] // J5
+    [Fact]
     public void EnoughGemsUnlockTheStageAndRedrawItsCard()
     {
         Data.Progress.gems = 50;
@@ -52,7 +52,7 @@ public class ChooseStageTests : JobTest
         Assert.Contains(MapType.City, Saved().unlockedMaps);
     }
 
-    [Fact] // J5
+    [Fact]
     public void TooFewGemsShowNotEnoughGemsWhereBuyOpensTheGemsShopAndCancelCloses()
     {
         Data.Progress.gems = 10;
@@ -74,7 +74,7 @@ public class ChooseStageTests : JobTest
         Assert.Equal(10, Data.Progress.gems);
     }
 
-    [Fact] // J6
+    [Fact]
     public void TopBarShowsCurrenciesEnergyAndXPAndFollowsChanges()
     {
         Data.Progress.coins = 36;
@@ -96,7 +96,7 @@ public class ChooseStageTests : JobTest
         Assert.Equal("64", Text("TxtGems"));
     }
 
-    [Fact] // J7
+    [Fact]
     public void SettingsToggleSaveSetTheVolumesAndShowTheirState()
     {
         Wait(1);
@@ -117,7 +117,7 @@ public class ChooseStageTests : JobTest
         Assert.True(Saved().music && Saved().sound);
     }
 
-    [Fact] // J8
+    [Fact]
     public void InfoAndMoreGamesOpenTheirLinksAndRankingsAndAchievementsGoToGooglePlay()
     {
         Wait(1);
@@ -131,7 +131,7 @@ public class ChooseStageTests : JobTest
         Assert.Equal(2, signIns); // not signed in: each asks Google Play to sign in
     }
 
-    [Fact] // J8
+    [Fact]
     public void FacebookPanelAndAvatarAskFacebookToSignIn()
     {
         Wait(1);
@@ -150,7 +150,7 @@ public class ChooseStageTests : JobTest
         Assert.True(Shown("AvatarDummy"));
     }
 
-    [Fact] // J9
+    [Fact]
     public void FreeCoinsVideoAddsTheRewardAndWithNoAdReadyAdsNotAvailableShows()
     {
         Data.Progress.coins = 100;
@@ -169,7 +169,7 @@ public class ChooseStageTests : JobTest
         Assert.True(Shown("AdsNotAvailableWindow"));
     }
 
-    [Fact] // J10
+    [Fact]
     public void ATipAndTheNextTutorialLineShowWhileTheTutorialIsOn()
     {
         Wait(1);
@@ -187,7 +187,7 @@ public class ChooseStageTests : JobTest
         Assert.False(Shown("TutorialPanel"));
     }
 
-    [Fact] // J11
+    [Fact]
     public void EscapeAsksToExitNoStaysYesQuits()
     {
         Wait(1);

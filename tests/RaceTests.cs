@@ -6,7 +6,7 @@ using DarkTonic.MasterAudio;
 using UnityEngine;
 using Xunit;
 
-public class RaceTests : JobTest
+public class RaceTests : PlayTest
 {
     static PlayerCarManager Pcm { get { return Manager<PlayerCarManager>.Instance; } }
     static MovingEntity Car { get { return (MovingEntity)Pcm.Car; } }
@@ -77,7 +77,7 @@ public class RaceTests : JobTest
         return ((RoadPatch)typeof(MapGenerator).GetField(patch, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Manager<MapGenerator>.Instance)).line.points3;
     }
 
-    [Fact] // J21
+    [Fact]
     public void RaceShowsTheCurrentUpgradedCarInTheMiddleLaneOnALeapfroggingRoadOverGroundTilesWithRecycledRoadItems()
     {
         Data.Cars[1].IsUnlocked = true;
@@ -106,7 +106,7 @@ public class RaceTests : JobTest
         Assert.Contains(items, i => PathIndex(i.transform.position) > Car.CurrPointIndex + 5);
     }
 
-    [Fact] // J22
+    [Fact]
     public void BoostersCheckThePriceInTheirCurrencyShowInfoAndTheFreeVideoGrantsShieldThenSpeedUp()
     {
         CoinsManager.Instance.Coins = 300;
@@ -137,7 +137,7 @@ public class RaceTests : JobTest
         Assert.True(Shown("TxtBoosterSpeedUpOwned"));
     }
 
-    [Fact] // J22
+    [Fact]
     public void BoughtBoostersRaiseTheShieldFireTheSpeedUpAndAddASecondPerCheckpointAtTheStart()
     {
         CoinsManager.Instance.Coins = 1000;
@@ -153,7 +153,7 @@ public class RaceTests : JobTest
         Assert.Equal(1.5f * Data.CurrentCar.MaxSpeed.CurrentLevel.value, Car.MaxSpeed, 3);
     }
 
-    [Fact] // J23
+    [Fact]
     public void PlayCountsDownThenUsesEnergyShowsTheHudStartsTheTimerAndSpawnsAheadOffScreenInRandomLanes()
     {
         OpenRace();
@@ -189,7 +189,7 @@ public class RaceTests : JobTest
         Assert.Contains(Active<MovingEntity>(), m => m != Car && m.CurrPointIndex > Car.CurrPointIndex);
     }
 
-    [Fact] // J24
+    [Fact]
     public void SwipesMoveTheCarOneLaneUpToTheOuterLanesAlongTheWindingRoadWithTheCameraFollowing()
     {
         OpenRace();
@@ -215,7 +215,7 @@ public class RaceTests : JobTest
         Assert.Equal(3.9f, Pcm.CurrenLaneIndex, 3);
     }
 
-    [Fact] // J25
+    [Fact]
     public void ACoinAddsItsValueToCoinsAndTallyAGemAddsOneAndAMagnetPullsCoinsFromOtherLanes()
     {
         Data.Progress.xp = 250; // XP level 2: a coin is worth 1 + 2
@@ -235,7 +235,7 @@ public class RaceTests : JobTest
         Assert.Equal(coins + 3, CoinsManager.Instance.Coins);
     }
 
-    [Fact] // J25
+    [Fact]
     public void ThreeBoltsGiveASpeedUpThatClearsTrafficAndBlinksTheCamera()
     {
         OpenRace();
@@ -260,7 +260,7 @@ public class RaceTests : JobTest
         Assert.Equal(Data.CurrentCar.MaxSpeed.CurrentLevel.value, Car.MaxSpeed);
     }
 
-    [Fact] // J25
+    [Fact]
     public void AShieldHidesTheCarFromTrafficForItsDurationAndClearsTheCarsItMeets()
     {
         OpenRace();
@@ -279,7 +279,7 @@ public class RaceTests : JobTest
         Assert.False(Shown("ShieldParticles"));
     }
 
-    [Fact] // J25, J26
+    [Fact]
     public void AStrifeOrAShieldEndingDuringASpeedUpLeavesItsBoostAndInvisibility()
     {
         OpenRace();
@@ -302,7 +302,7 @@ public class RaceTests : JobTest
         Assert.Equal(Data.CurrentCar.MaxSpeed.CurrentLevel.value, Car.MaxSpeed);
     }
 
-    [Fact] // J26
+    [Fact]
     public void TrafficKeepsItsLaneSlowerThanThePlayerAndBrakesBehindAnotherCar()
     {
         OpenRace();
@@ -316,7 +316,7 @@ public class RaceTests : JobTest
         Assert.InRange(Offset(back.transform.position), -3f, -1.8f);
     }
 
-    [Fact] // J26
+    [Fact]
     public void ANearMissStartsStrifeAndAHitCrashesThePlayerAndKnocksTheTrafficCarIntoAnotherLane()
     {
         OpenRace();
@@ -335,7 +335,7 @@ public class RaceTests : JobTest
         Assert.False(Shown("StrifeCombo"));
     }
 
-    [Fact] // J27
+    [Fact]
     public void TheDistanceBarFillsTowardTheCheckpointWhichAddsTimeShowsTheNoticeAndMovesTheMarkers()
     {
         OpenRace();
@@ -366,7 +366,7 @@ public class RaceTests : JobTest
         Assert.Equal("2", Text("TxtTime"));
     }
 
-    [Fact] // J28
+    [Fact]
     public void PauseButtonAndEscapeFreezeTheRaceAndMuteItContinueResumesAndHomeGoesToCarsSelection()
     {
         OpenRace();
@@ -394,7 +394,7 @@ public class RaceTests : JobTest
         Assert.Equal(1, Time.timeScale);
     }
 
-    [Fact] // J28
+    [Fact]
     public void RestartReloadsTheRaceWhileEnergyIsLeftAndEscapeBeforeTheStartGoesBackToCarsSelection()
     {
         Data.Progress.energyLevel = 2;
@@ -421,7 +421,7 @@ public class RaceTests : JobTest
         Assert.Equal("CarsSelection", Engine.ActiveScene);
     }
 
-    [Fact] // J29
+    [Fact]
     public void TimeOutCutsTheGasSavesTheRaceAndOffersMoreTimeForCoinsAtADoublingPriceOrForAVideo()
     {
         CoinsManager.Instance.Coins = 100;
@@ -464,7 +464,7 @@ public class RaceTests : JobTest
         Assert.Equal(1, Time.timeScale);
     }
 
-    [Fact] // J29 with J12
+    [Fact]
     public void TheCoinsShopOpenedAtATimeOutWithTooFewCoinsSlidesInWhileTheRaceStaysPausedAndBackTakesItOffTheEscapeStack()
     {
         CoinsManager.Instance.Coins = 0;
@@ -485,7 +485,7 @@ public class RaceTests : JobTest
         Assert.DoesNotContain(shop, PanelManager.Instance._objectsStack);
     }
 
-    [Fact] // J29, J30, J22
+    [Fact]
     public void BackHalvesTheWaitThenEndRaceShowsTheRaceWithDoubledCoinsAndXPAndSharesAndGoesBack()
     {
         int logins = 0;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the game's jobs rest on, each checked through the game's own code.</summary>
+/// <summary>The game's rules, each checked through the game's own code.</summary>
 public class RulesTests : GameTest
 {
     static MapManager NewMap()

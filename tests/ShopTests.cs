@@ -2,11 +2,11 @@ using System;
 using System.Linq;
 using Xunit;
 
-public class ShopTests : JobTest
+public class ShopTests : PlayTest
 {
     static string[] Texts(string format) { return Enumerable.Range(0, 3).Select(i => Text(string.Format(format, i))).ToArray(); }
 
-    [Fact] // J12
+    [Fact]
     public void CoinsShopSellsCoinsForGemsSendsToTheGemsShopWhenShortAndSlidesAwayOnBack()
     {
         Data.Progress.coins = 0;
@@ -32,7 +32,7 @@ public class ShopTests : JobTest
         Assert.Equal(6000, Saved().coins);
     }
 
-    [Fact] // J13
+    [Fact]
     public void EnergyShopAddsEnergyFreezesItForTwelveHoursAndSendsToTheGemsShopWhenShort()
     {
         Data.Progress.gems = 56;
@@ -60,7 +60,7 @@ public class ShopTests : JobTest
         Assert.Equal("1", Text("TxtGems"));
     }
 
-    [Fact] // J13 with J2
+    [Fact]
     public void EnergyBoughtInTheShopIsSaved()
     {
         Data.Progress.gems = 20;
@@ -72,7 +72,7 @@ public class ShopTests : JobTest
         Assert.Equal(8, Saved().energyLevel);
     }
 
-    [Fact] // J14
+    [Fact]
     public void GemsShopShowsBuyAndGoesToBillingWhichAddsGemsOnlyWhenPaid()
     {
         AndroidInAppPurchaseManager.Client.AddProduct("gems_medium", "$4.99");
@@ -92,7 +92,7 @@ public class ShopTests : JobTest
         Assert.False(Shown("GemsShopPanel"));
     }
 
-    [Fact] // J14
+    [Fact]
     public void GemsShopShowsTheStoresPrice()
     {
         AndroidInAppPurchaseManager.Client.AddProduct("gems_medium", "$4.99");

@@ -7,8 +7,8 @@ using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Helpers for the job tests: what is shown, what is saved, what is printed.</summary>
-public abstract class JobTest : GameTest
+/// <summary>Helpers for the tests that play the game: what is shown, what is saved, what is printed.</summary>
+public abstract class PlayTest : GameTest
 {
     protected static bool Shown(string name) { return Host.Find(name) != null; }
 
@@ -35,9 +35,9 @@ public abstract class JobTest : GameTest
     }
 }
 
-public class StartAndSaveTests : JobTest
+public class StartAndSaveTests : PlayTest
 {
-    [Fact] // J1
+    [Fact]
     public void LaunchLoadsChooseStageWritesTheSavesAndStartsTheServices()
     {
         int billing = 0, googlePlay = 0;
@@ -57,7 +57,7 @@ public class StartAndSaveTests : JobTest
         Assert.True(SPFacebook.Instance.IsInited);
     }
 
-    [Fact] // J2
+    [Fact]
     public void ProgressAndCarsSavedInOneRunAreReadBackInTheNext()
     {
         Wait(1);
@@ -86,7 +86,7 @@ public class StartAndSaveTests : JobTest
         Assert.False(Data.Cars[2].IsUnlocked);
     }
 
-    [Fact] // J2
+    [Fact]
     public void AnUnmarkedProgressFileIsReplacedByDefaults()
     {
         Wait(1);
