@@ -167,7 +167,7 @@ public class CarsSelectionManager : Manager<CarsSelectionManager>
 			// of the base height in ys.
 			y = Ease.GetValue(Ease.EaseType.SineEaseOut, y / maxDistForY, 0.0, 1.0, 1.0);
 
-			carsTransforms[i].localPosition = new Vector3(carsTransforms[i].localPosition.x, ys[i] + y * deltaForY, -x * 1f);
+			carsTransforms[i].localPosition = new Vector3(carsTransforms[i].localPosition.x, ys[i] + y * deltaForY, -x);
 		}
 		
 		int selectedCarIndex = _selectedCarIndex;

@@ -111,7 +111,7 @@ public float EnergyFraction
 {
         get
         {
-                return (1f * (float)EnergyLevel) / (1f * ((float)MaxEnergyLevel));
+                return (float)EnergyLevel / MaxEnergyLevel;
         }
 }
 

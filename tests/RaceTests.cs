@@ -443,7 +443,7 @@ public class RaceTests : PlayTest
         Assert.Equal(0, saved.lastCoins);
         Assert.Equal((int)Map.Distance, saved.lastXP);
         Assert.Equal(saved.lastXP, saved.xp);
-        Assert.Contains((long)saved.lastDistance, GooglePlayManager.Instance.SubmittedScores.Values);
+        Assert.Contains(saved.lastDistance, GooglePlayManager.Instance.SubmittedScores.Values);
         Wait(2.2f);
         Assert.True(Shown("ContinueRaceWindow"));
         Assert.Equal("+10\"", Text("TxtExtraTime"));
