@@ -229,7 +229,6 @@ public class MapManager : Manager<MapManager>, PanelManager.EscapeEnabled {
     }
 
     public PathPoint GetClosestPathPoint(Vector3 pos, int lastIndex) {
-        Vector2 posXY = new Vector2(pos.x, pos.y);
 
         if (lastIndex > 0 && lastIndex < Path.Count - 1) {
 
@@ -421,8 +420,7 @@ public class MapManager : Manager<MapManager>, PanelManager.EscapeEnabled {
 
         while (!_isFinished) {
 
-            float deltaTime = Time.deltaTime;
-            _currentTime += deltaTime;
+            _currentTime += Time.deltaTime;
 
             if (!_isPaused) {
                 yield return new WaitForEndOfFrame();

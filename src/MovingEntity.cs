@@ -437,7 +437,6 @@ public class MovingEntity : MonoBehaviour, ICar, IRecycleble
             // gives a soft limit rather than a hard cap.
             Rb2D.velocity = Vector2.Lerp(Rb2D.velocity, Vector2.ClampMagnitude(Rb2D.velocity, MaxSpeed), Time.deltaTime);
         }
-        float dumpMagn = Mathf.Lerp(0.1f, 1.0f, vm / MaxSpeed);
         // The heading eases toward the target at a rate of Steering per second. The rotation lerp
         // with t = 1 then applies that angle at once.
         _prevDir = Vector2.Lerp(_prevDir, carMoveTo, Time.deltaTime * Steering);

@@ -132,8 +132,6 @@ public class PlayerCarManager : Manager<PlayerCarManager> {
                 _carStats.maxSpeed = ManagerPersistent<DataManager>.Instance.CurrentCar.MaxSpeed.CurrentLevel.value;
                 _carStats.acceleration = ManagerPersistent<DataManager>.Instance.CurrentCar.Acceleration.CurrentLevel.value;
                 _carStats.steering = ManagerPersistent<DataManager>.Instance.CurrentCar.Handling.CurrentLevel.value;
-                float handling = ManagerPersistent<DataManager>.Instance.CurrentCar.Handling.CurrentLevel.value;
-                float handlingMax= ManagerPersistent<DataManager>.Instance.CurrentCar.Handling.MaxLevelValue;
                 _carStats.driftAmount = ManagerPersistent<DataManager>.Instance.CurrentCar.skidFactor;
             }
             return _carStats;

@@ -29,10 +29,8 @@ public class SqueezeX : MonoBehaviour
             float t = timePassed / halfTime;
 
             float xScale = Mathf.Lerp(currScale.x, _initialScale.x * w, t);
-            float yScale = transform.localScale.y;
 
-            // xScale is applied to both x and y, so the pulse is uniform. The yScale values are
-            // not used.
+            // xScale is applied to both x and y, so the pulse is uniform.
             transform.localScale = new Vector3(xScale, xScale, _initialScale.z);
 
             yield return new WaitForEndOfFrame();
@@ -47,7 +45,6 @@ public class SqueezeX : MonoBehaviour
             float t = timePassed / halfTime;
 
             float xScale = Mathf.Lerp(currScale.x, _initialScale.x, t);
-            float yScale = transform.localScale.y;
 
             transform.localScale = new Vector3(xScale, xScale, _initialScale.z);
 

@@ -128,10 +128,8 @@ public class StageView : MonoBehaviour
             
             // Both tokens are replaced in the unlock text, so a description such as "Pay
             // #replaceGems or reach #replaceLevel" shows both numbers.
-            var untex = descriptionToUnlock.text.Replace("#replaceGems", stage.gemsToUnlock.ToString());
-            descriptionToUnlock.text = untex;
-            untex = descriptionToUnlock.text.Replace("#replaceLevel", stage.levelToUnlock.ToString());
-            descriptionToUnlock.text = untex;
+            descriptionToUnlock.text = descriptionToUnlock.text.Replace("#replaceGems", stage.gemsToUnlock.ToString());
+            descriptionToUnlock.text = descriptionToUnlock.text.Replace("#replaceLevel", stage.levelToUnlock.ToString());
         }
         else
         {
