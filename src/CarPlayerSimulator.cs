@@ -314,7 +314,6 @@ public class CarPlayerSimulator : MovingEntity {
             Manager<PowerUpsManager>.Instance.StrifeTimeUpdate(_strifeTimeRemaining/ Manager<PlayerCarManager>.Instance.StrifeSpeedMod.duration);
             yield return new WaitForFixedUpdate();
         }
-        // Si me chocan durante el strife, igual debo dejar de hacer las particulas
         strifeParticles.Stop(); //Si me chocan durante el strife, igual debo dejar de hacer las particulas
         if (!_speedUpStarted) {
             Acceleration = Stats.acceleration;

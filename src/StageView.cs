@@ -99,7 +99,6 @@ public class StageView : MonoBehaviour
         previewUnlock.gameObject.SetActive(stage.IsLocked);
         descriptionToUnlock.gameObject.SetActive(stage.IsLocked);
         btnUnlock.gameObject.SetActive(stage.IsLocked);
-        descriptionToUnlock.gameObject.SetActive(stage.IsLocked);
         
         btnPlay.gameObject.SetActive(!stage.IsLocked);
         preview.gameObject.SetActive(!stage.IsLocked);
