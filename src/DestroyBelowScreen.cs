@@ -1,21 +1,20 @@
 using UnityEngine;
 
 /// <summary>
-/// Deactivates the object when it falls half a screen below the bottom edge.
+/// Deactivates the object when it falls half a screen width below the bottom edge.
 /// </summary>
 public class DestroyBelowScreen : MonoBehaviour {
 	
-    private float screenHeight;
+    private float screenWidth;
 
 	// Use this for initialization
 	void Start () {
-        // The margin uses the width of the screen rectangle, stored under the name screenHeight.
-        screenHeight = Utils.ScreenToWorldRect.width;
+        screenWidth = Utils.ScreenToWorldRect.width;
 	}
 	
 	// Update is called once per frame
 	void Update () {
-        if (transform.position.y < Utils.ScreenToWorldRect.yMin - screenHeight/2) {
+        if (transform.position.y < Utils.ScreenToWorldRect.yMin - screenWidth/2) {
             gameObject.SetActive(false);
         }
 	}
