@@ -11,13 +11,13 @@ public class NotEnoughEnergyPanel : Panel
 
     private void OnEnable()
     {
-        btnBuyEnergy.OnClick += BuyCoins;
+        btnBuyEnergy.OnClick += BuyEnergy;
         btnCancel.OnClick += Hide;
     }
 
     private void OnDisable()
     {
-        btnBuyEnergy.OnClick -= BuyCoins;
+        btnBuyEnergy.OnClick -= BuyEnergy;
         btnCancel.OnClick -= Hide;
 
 
@@ -36,7 +36,7 @@ public class NotEnoughEnergyPanel : Panel
         base.Hide();
     }
 
-    void BuyCoins()
+    void BuyEnergy()
     {
         if (evtAccepted != null)
         {

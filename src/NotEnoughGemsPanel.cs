@@ -15,7 +15,7 @@ public class NotEnoughGemsPanel : Panel {
     void OnEnable()
     {
 		ManagerPersistent<GemsManager>.Instance.evtNotEnoughGems += Show;
-        btnBuyGems.OnClick += BuyCoins;
+        btnBuyGems.OnClick += BuyGems;
         btnCancel.OnClick += Hide;
 
         
@@ -25,7 +25,7 @@ public class NotEnoughGemsPanel : Panel {
 		if (ManagerPersistent<GemsManager>.Instance != null) {
 			ManagerPersistent<GemsManager>.Instance.evtNotEnoughGems -= Show;
 		}
-        btnBuyGems.OnClick -= BuyCoins;
+        btnBuyGems.OnClick -= BuyGems;
         btnCancel.OnClick -= Hide;
 
     }
@@ -40,7 +40,7 @@ public class NotEnoughGemsPanel : Panel {
         base.Hide();
     }
 
-    void BuyCoins()
+    void BuyGems()
     {
         if (evtAccepted != null)
             evtAccepted();
