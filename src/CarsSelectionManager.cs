@@ -77,7 +77,7 @@ public class CarsSelectionManager : Manager<CarsSelectionManager>
 	void Start()
 	{
 		locationName.text = DataManager.Instance.CurrentLocation.Name.ToUpper();
-		float x = 0f;
+		float lastCarWidth = 0f;
 
 		List<Car> cars = DataManager.Instance.Cars;
 		for (int i = 0; i < cars.Count; i++)
@@ -104,15 +104,15 @@ public class CarsSelectionManager : Manager<CarsSelectionManager>
 			// final car.
 			if (i == cars.Count - 1)
 			{
-				x = newObj.GetComponent<BoxCollider2D>().size.x;
+				lastCarWidth = newObj.GetComponent<BoxCollider2D>().size.x;
 			}
 		}
 
 		var box = scrollArea.GetComponent<BoxCollider2D>();
 		if (box != null)
 		{
-			var container = Utils.ScreenToWorldRect;
-			box.size = new Vector2(container.width, container.height * 0.7f);
+			var screenRect = Utils.ScreenToWorldRect;
+			box.size = new Vector2(screenRect.width, screenRect.height * 0.7f);
 		}
 
         // Positions are set again after parenting. ys keeps each car's base height, which Update
@@ -127,7 +127,7 @@ public class CarsSelectionManager : Manager<CarsSelectionManager>
         Transform lastTransform = carsTransforms[carsTransforms.Count - 1];
 
 		//Sum of all paddings and half a screen in the end 
-        scrollArea.ContentLength = lastTransform.position.x + x + Utils.ScreenToWorldRect.width / 2;
+        scrollArea.ContentLength = lastTransform.position.x + lastCarWidth + Utils.ScreenToWorldRect.width / 2;
         scrollArea.VisibleAreaLength = Utils.ScreenToWorldRect.width;
         // One scroll step moves exactly one car.
         scrollArea.stepWidth = carPadding;
@@ -175,16 +175,16 @@ public class CarsSelectionManager : Manager<CarsSelectionManager>
 		float selectorX = selectorPoint.position.x;
 		// A car takes over only when closer than 80% of the current car's distance, so equidistant
 		// cars don't flicker. With the current car 300 away, another must be under 240.
-		float firstDeltaX = carX > selectorX ? carX - selectorX : selectorX - carX;
+		float currentDeltaX = carX > selectorX ? carX - selectorX : selectorX - carX;
 
 		// Among the cars that qualify, the nearest one is taken.
-		float nearestDeltaX = firstDeltaX * 0.8f;
+		//0.8f hardcoded
+		float nearestDeltaX = currentDeltaX * 0.8f;
 		for (int i = 0; i < carsTransforms.Count; i++)
 		{
 			carX = carsTransforms[i].position.x;
 			float deltaX = carX > selectorX ? carX - selectorX : selectorX - carX;
 
-			//0.8f hardcoded
 			if (deltaX < nearestDeltaX)
 			{
 				selectedCarIndex = i;
@@ -203,7 +203,7 @@ public class CarsSelectionManager : Manager<CarsSelectionManager>
 
 		for (int i = 0; i < carsTransforms.Count; i++)
 		{
-			DisableParticleEffects(carsTransforms[i], i == _selectedCarIndex);
+			SetParticleEffectsVisible(carsTransforms[i], i == _selectedCarIndex);
 		}
 	}
 
@@ -264,17 +264,16 @@ public class CarsSelectionManager : Manager<CarsSelectionManager>
 	}
 
 	/// <summary>
-	/// Despite the name, passing true turns emission on. Only the selected car emits.
+	/// Passing true turns emission on. Only the selected car emits.
 	/// </summary>
-	void DisableParticleEffects(Transform t, bool makeVisible = false)
+	void SetParticleEffectsVisible(Transform t, bool makeVisible = false)
 	{
 		var particles = t.GetComponentsInChildren<ParticleSystem>();
 		for (int i = 0; i < particles.Length; i++)
 		{
-			ParticleSystem.EmissionModule particalSystem = particles[i].emission;
+			ParticleSystem.EmissionModule emission = particles[i].emission;
 
-			//Make particle unvisible
-			particalSystem.enabled = makeVisible;
+			emission.enabled = makeVisible;
 		}
 	}
 
