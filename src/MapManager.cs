@@ -232,17 +232,17 @@ public class MapManager : Manager<MapManager>, PanelManager.EscapeEnabled {
 
         if (lastIndex > 0 && lastIndex < Path.Count - 1) {
 
-            Vector2 AAA = pos - Path[lastIndex];
-            Vector2 BBB = pos - Path[lastIndex + 1];
+            Vector2 toCurrent = pos - Path[lastIndex];
+            Vector2 toNext = pos - Path[lastIndex + 1];
 
-            while (AAA.magnitude >= BBB.magnitude) {
+            while (toCurrent.magnitude >= toNext.magnitude) {
                 if (lastIndex >= Path.Count - 2) {
                     break;
                 }
 
                 lastIndex++;
-                AAA = pos - Path[lastIndex];
-                BBB = pos - Path[lastIndex + 1];
+                toCurrent = pos - Path[lastIndex];
+                toNext = pos - Path[lastIndex + 1];
             }
         }
 
@@ -250,20 +250,20 @@ public class MapManager : Manager<MapManager>, PanelManager.EscapeEnabled {
         Vector3 B = Path[lastIndex];
         Vector3 C = Path[lastIndex + 1];
 
-        float tempAB = (pos - A).magnitude;
-        float tempBC = (pos - B).magnitude;
-        float tempCD = (pos - C).magnitude;
+        float distToA = (pos - A).magnitude;
+        float distToB = (pos - B).magnitude;
+        float distToC = (pos - C).magnitude;
 
         PathPoint pp = new PathPoint();
 
-        if (tempAB > tempCD) {
-            float f = Vector2.Dot((pos - B).normalized, (C - B).normalized) * tempBC / (C - B).magnitude;
+        if (distToA > distToC) {
+            float f = Vector2.Dot((pos - B).normalized, (C - B).normalized) * distToB / (C - B).magnitude;
             pp.f = f;
             pp.smoothPoint = Vector2.Lerp(Path[lastIndex], Path[lastIndex + 1], f);
             pp.point = Path[lastIndex];
             pp.index = lastIndex;
         } else {
-            float f = Vector2.Dot((pos - A).normalized, (B - A).normalized) * tempAB / (B - A).magnitude;
+            float f = Vector2.Dot((pos - A).normalized, (B - A).normalized) * distToA / (B - A).magnitude;
             pp.f = f;
             pp.smoothPoint = Vector2.Lerp(Path[lastIndex - 1], Path[lastIndex], f);
             pp.point = Path[lastIndex - 1];
@@ -286,10 +286,10 @@ public class MapManager : Manager<MapManager>, PanelManager.EscapeEnabled {
         return p;
     }
 
-    public PathPoint NextPathPointAterPlayer(int noPointsAfterPlater) {
+    public PathPoint NextPathPointAfterPlayer(int noPointsAfterPlayer) {
         return new PathPoint() {
-            point = Path[PlayerPathPointIndex + noPointsAfterPlater],
-            index = PlayerPathPointIndex + noPointsAfterPlater
+            point = Path[PlayerPathPointIndex + noPointsAfterPlayer],
+            index = PlayerPathPointIndex + noPointsAfterPlayer
         };
     }
 

@@ -308,21 +308,21 @@ public class MovingEntity : MonoBehaviour, ICar, IRecycleble
         CurrentLaneIndex = lane;
         transform.parent = Manager<MapManager>.Instance.lanes[lane];
         transform.localPosition = Vector3.zero;
-        PathPoint nextPathPointAterPlayer = Manager<MapManager>.Instance.NextPathPointAterPlayer(noPointAfterPlayer);
+        PathPoint nextPathPointAfterPlayer = Manager<MapManager>.Instance.NextPathPointAfterPlayer(noPointAfterPlayer);
         // The scan advances at most to the end of the known path and stops at the first point
         // outside the screen rectangle.
-        for (int i = 0; i < Manager<MapManager>.Instance.Path.Count - nextPathPointAterPlayer.index; i++)
+        for (int i = 0; i < Manager<MapManager>.Instance.Path.Count - nextPathPointAfterPlayer.index; i++)
         {
-            if (Utils.ScreenToWorldRect.Contains(nextPathPointAterPlayer.point))
+            if (Utils.ScreenToWorldRect.Contains(nextPathPointAfterPlayer.point))
             {
-                nextPathPointAterPlayer = Manager<MapManager>.Instance.PathPoint(nextPathPointAterPlayer.index + 1);
+                nextPathPointAfterPlayer = Manager<MapManager>.Instance.PathPoint(nextPathPointAfterPlayer.index + 1);
             }
             else
             {
                 break;
             }
         }
-        int lastPathPoint = nextPathPointAterPlayer.index;
+        int lastPathPoint = nextPathPointAfterPlayer.index;
         Manager<TrafficManager>.Instance.AllEnabledCarMono.ForEach((y) => {
             if (y.CurrPointIndex > lastPathPoint && y.CurrentLaneIndex == lane)
             {
@@ -332,13 +332,13 @@ public class MovingEntity : MonoBehaviour, ICar, IRecycleble
                 lastPathPoint = y.CurrPointIndex + 2;
             }
         });
-        nextPathPointAterPlayer = Manager<MapManager>.Instance.PathPoint(lastPathPoint + 2);
-        CurrPointIndex = nextPathPointAterPlayer.index;
-        Vector3 crossDir = Manager<MapManager>.Instance.GetCrossDir(nextPathPointAterPlayer.index);
-        Vector3 dir = Manager<MapManager>.Instance.GetDir(nextPathPointAterPlayer.index, 0.0f);
+        nextPathPointAfterPlayer = Manager<MapManager>.Instance.PathPoint(lastPathPoint + 2);
+        CurrPointIndex = nextPathPointAfterPlayer.index;
+        Vector3 crossDir = Manager<MapManager>.Instance.GetCrossDir(nextPathPointAfterPlayer.index);
+        Vector3 dir = Manager<MapManager>.Instance.GetDir(nextPathPointAfterPlayer.index, 0.0f);
         // Lane 2 is the centre lane. For example, lane 4 is offset two lane widths along crossDir
         // and lane 0 two widths the opposite way.
-        transform.position = new Vector3(nextPathPointAterPlayer.point.x, nextPathPointAterPlayer.point.y, transform.position.z) + (CurrentLaneIndex - 2) * Manager<MapManager>.Instance.LaneWidth * crossDir;
+        transform.position = new Vector3(nextPathPointAfterPlayer.point.x, nextPathPointAfterPlayer.point.y, transform.position.z) + (CurrentLaneIndex - 2) * Manager<MapManager>.Instance.LaneWidth * crossDir;
         transform.rotation = Quaternion.FromToRotation(Vector3.up, dir);
         InitRb2D(dir);
     }
