@@ -199,28 +199,28 @@ public class TrafficManager : Manager<TrafficManager> {
         }
     }
 
-    private void CreateCoinsPatch(List<GameObject> prefabs, MovingEntityPool objPool) {
+    private void CreateCoinsPatch(List<GameObject> coins, MovingEntityPool objPool) {
         // Every coin in a patch shares one random suffix; suffixes from 0 to 999 can still repeat
         // across patches.
         int randId = UnityEngine.Random.Range(0, 1000); //To ensure that all the coins from another patch are not the same as the last
         int indexLane = UnityEngine.Random.Range(0, MapManager.Instance.lanes.Count);
         //1-First we assign a random lane:
-        if (prefabs.Count > 0) {
-            MovingEntity fe = prefabs[0].GetComponent<MovingEntity>();
-            fe.name = "Coin"+ randId;
-            objPool.Register(fe);
-            fe.PlaceOnLane(indexLane, 2); //We chose an index that should be always at the left
-            fe.Enable();
+        if (coins.Count > 0) {
+            MovingEntity firstCoin = coins[0].GetComponent<MovingEntity>();
+            firstCoin.name = "Coin"+ randId;
+            objPool.Register(firstCoin);
+            firstCoin.PlaceOnLane(indexLane, 2); //We chose an index that should be always at the left
+            firstCoin.Enable();
 
-            for (int i = 1; i < prefabs.Count; i++) {
+            for (int i = 1; i < coins.Count; i++) {
                 //Each next coin is placed after the previous one
-                MovingEntity be = prefabs[i].GetComponent<MovingEntity>();
-                be.name = "Coin" + randId;
-                objPool.Register(be);
+                MovingEntity coin = coins[i].GetComponent<MovingEntity>();
+                coin.name = "Coin" + randId;
+                objPool.Register(coin);
                 // Each coin is placed 0.9 behind the one before it, so the patch forms a line in
                 // the lane of the first coin.
-                be.PlaceAfter(prefabs[i - 1].GetComponent<MovingEntity>(), 0.9f);
-                be.Enable();
+                coin.PlaceAfter(coins[i - 1].GetComponent<MovingEntity>(), 0.9f);
+                coin.Enable();
             }
         }
     }
@@ -263,19 +263,19 @@ public class TrafficManager : Manager<TrafficManager> {
         if (_createCoin) {
             // The integer Random.Range excludes max, so a patch holds min to max minus 1 coins.
             int patchSize = UnityEngine.Random.Range(coinsSizePerPatch.min, coinsSizePerPatch.max);
-            List<GameObject> prefabs = new List<GameObject>();
+            List<GameObject> coins = new List<GameObject>();
             for (int i = 0; i < patchSize; i++) {
                 if(_coinsPool.CountDisabled > 0) {
                     MovingEntity me = _coinsPool.RandomDisabled;
                     // Reused coins are taken out of the disabled list right away, so the same coin
                     // cannot be picked twice for one patch.
                     _coinsPool.DisabledMovingEntities.Remove(me);
-                    prefabs.Add(me.gameObject);
+                    coins.Add(me.gameObject);
                 }else {
-                    prefabs.Add(Instantiate(ManagerPersistent<DataManager>.Instance.GetRandomCoinPrefab()));
+                    coins.Add(Instantiate(ManagerPersistent<DataManager>.Instance.GetRandomCoinPrefab()));
                 }
             }
-            CreateCoinsPatch(prefabs, _coinsPool);
+            CreateCoinsPatch(coins, _coinsPool);
             _createCoin = false;
         }
 
