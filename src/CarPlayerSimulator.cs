@@ -36,7 +36,7 @@ public class CarPlayerSimulator : MovingEntity {
     /// Bus and group names carry the unique car name, so each player car gets its own drift and
     /// engine buses that can be muted or faded without touching other sounds.
     /// </summary>
-    string dirftBusName;
+    string driftBusName;
     string driftGroupSoundName;
     Transform driftSound;
     string engineLoopBusName;
@@ -99,19 +99,19 @@ public class CarPlayerSimulator : MovingEntity {
     private void PauseRace() {
         //Muting the sounds
         MasterAudio.MuteBus(engineLoopBusName);
-        MasterAudio.MuteBus(dirftBusName);
+        MasterAudio.MuteBus(driftBusName);
     }
 
     private void ResumeRace() {
         //Unmuting the sounds
         MasterAudio.UnmuteBus(engineLoopBusName);
-        MasterAudio.UnmuteBus(dirftBusName);
+        MasterAudio.UnmuteBus(driftBusName);
     }
 
     private void StartRace() {
         //Unmuting the sounds
         MasterAudio.UnmuteBus(engineLoopBusName);
-        MasterAudio.UnmuteBus(dirftBusName);
+        MasterAudio.UnmuteBus(driftBusName);
         MasterAudio.PlaySound(engineLoopGroupSoundName);
     }
 
@@ -154,9 +154,9 @@ public class CarPlayerSimulator : MovingEntity {
         // PlayerCar0 and then PlayerCar1, and the sound bus names built from it never collide.
         name = "PlayerCar" + Manager<MapManager>.Instance.CarID++;
 
-        dirftBusName = "DriftLoop" + name;
+        driftBusName = "DriftLoop" + name;
         driftGroupSoundName = "DriftLoop" + name;
-        driftSound = CreateSound(Manager<PlayerCarManager>.Instance.driftLoop, dirftBusName, driftGroupSoundName);
+        driftSound = CreateSound(Manager<PlayerCarManager>.Instance.driftLoop, driftBusName, driftGroupSoundName);
         
         engineLoopBusName = "EngineLoop" + name;
         engineLoopGroupSoundName = "EngineLoop" + name;
@@ -240,7 +240,7 @@ public class CarPlayerSimulator : MovingEntity {
             Manager<PowerUpsManager>.Instance.StrifeStarted();
             if (!_strifeStarted)
                 StartCoroutine(Strife(Manager<PlayerCarManager>.Instance.StrifeSpeedMod));
-            StartCoroutine(StrifeWaiteGate(0.3f));            
+            StartCoroutine(StrifeWaitGate(0.3f));            
         }
 
         base.FixedUpdate();
@@ -262,15 +262,15 @@ public class CarPlayerSimulator : MovingEntity {
 
         if (_allowDrift) {
             //Updating sounds
-            if (MasterAudio.GrabBusByName(dirftBusName).volume == 0) {
-                MasterAudio.GrabBusByName(dirftBusName).volume = 1;
+            if (MasterAudio.GrabBusByName(driftBusName).volume == 0) {
+                MasterAudio.GrabBusByName(driftBusName).volume = 1;
                 MasterAudio.PlaySound(driftGroupSoundName);
             }
-        } else if (MasterAudio.GrabBusByName(dirftBusName).volume != 0 && !_driftFading) { 
-            // The drift bus fades to 0 over half a second, and StopDriftLoopTraffic then stops it
+        } else if (MasterAudio.GrabBusByName(driftBusName).volume != 0 && !_driftFading) { 
+            // The drift bus fades to 0 over half a second, and StopDriftLoop then stops it
             // and pins the volume at 0, so the next drift restarts the loop. The fade starts once.
             _driftFading = true;
-            MasterAudio.FadeBusToVolume(dirftBusName, 0, 0.5f, StopDriftLoopTraffic);
+            MasterAudio.FadeBusToVolume(driftBusName, 0, 0.5f, StopDriftLoop);
         }
     }
 
@@ -281,13 +281,13 @@ public class CarPlayerSimulator : MovingEntity {
         engineLoopSound.position = new Vector3(transform.position.x, transform.position.y, Camera.main.transform.position.z);
     }
 
-    void StopDriftLoopTraffic() {
-        MasterAudio.StopBus(dirftBusName);
-        MasterAudio.GrabBusByName(dirftBusName).volume = 0;
+    void StopDriftLoop() {
+        MasterAudio.StopBus(driftBusName);
+        MasterAudio.GrabBusByName(driftBusName).volume = 0;
         _driftFading = false;
     }
 
-    IEnumerator StrifeWaiteGate(float v) {
+    IEnumerator StrifeWaitGate(float v) {
         _strifeWaitGate = true;
         yield return new WaitForSeconds(v);
         _strifeWaitGate = false;

@@ -16,7 +16,7 @@ public class CarTrafficSimulator : MovingEntity
     public ParticleSystem sparks;
 
     private bool _timeOut;
-    private string dirftBusName;
+    private string driftBusName;
     private string driftGroupSoundName;
     private Transform driftSound;
     private string engineLoopBusName;
@@ -164,8 +164,8 @@ public class CarTrafficSimulator : MovingEntity
 
     void StopDriftLoopTraffic()
     {
-        MasterAudio.StopBus(dirftBusName);
-        MasterAudio.GrabBusByName(dirftBusName).volume = 0;
+        MasterAudio.StopBus(driftBusName);
+        MasterAudio.GrabBusByName(driftBusName).volume = 0;
     }
 
     public void DestroyThis()
