@@ -137,13 +137,12 @@ public class CarStatView : MonoBehaviour {
 
 
     /// <summary>
-    /// Makes one mask per entry of the last argument and spaces them over the bar by the segment
-    /// count.
+    /// Makes maskCount masks and spaces them over the bar by the segment count.
     /// </summary>
-    private System.Collections.Generic.List<Transform> CreateMasks(tk2dBaseSprite sprite, int noOfSegments, int max)
+    private System.Collections.Generic.List<Transform> CreateMasks(tk2dBaseSprite sprite, int noOfSegments, int maskCount)
     {
         System.Collections.Generic.List<Transform> res = new System.Collections.Generic.List<Transform>();
-        for(int i = 0; i < max; i++)
+        for(int i = 0; i < maskCount; i++)
         {
             GameObject mask = Instantiate(maskPrefab) as GameObject;
             res.Add(mask.transform);            

@@ -89,9 +89,9 @@ public class ShopPanel : Panel {
 	void Start () {
         // PutOnScreen places the back button once and is then turned off, so it does not move the
         // button during the slide.
-        PutOnScreen putTopLeftCorneonScreen = btnBack.GetComponent<PutOnScreen>();
-        putTopLeftCorneonScreen.Init();
-        putTopLeftCorneonScreen.enabled = false;
+        PutOnScreen putOnScreen = btnBack.GetComponent<PutOnScreen>();
+        putOnScreen.Init();
+        putOnScreen.enabled = false;
 
         Rect screenRect;
         // Without a camera the screen bounds are worked out from the default camera helper.

@@ -38,11 +38,11 @@ public class UpdateEnergyTimer : MonoBehaviour
 	    {
 	        text.gameObject.SetActive(true);
             var startedTime = ManagerPersistent<DataManager>.Instance.Progress.lastTimeWhenEnergyUsed;
-            var dt2 = startedTime.AddSeconds(ManagerPersistent<DataManager>.Instance.secondsToRechargeEnery);
-            var diff2 = dt2.Subtract(DateTimeOffset.Now);
+            var rechargeEnd = startedTime.AddSeconds(ManagerPersistent<DataManager>.Instance.secondsToRechargeEnery);
+            var rechargeLeft = rechargeEnd.Subtract(DateTimeOffset.Now);
             // Only minutes and seconds are shown, so any whole hours left in the recharge time are
             // dropped from the display.
-            text.text = diff2.Minutes + ":" + diff2.Seconds;
+            text.text = rechargeLeft.Minutes + ":" + rechargeLeft.Seconds;
 	        
 	    }
         else

@@ -19,12 +19,12 @@ public class UpdateXP : MonoBehaviour
 	// Use this for initialization
 	void Start () 
     {
-        UpdateText(ManagerPersistent<DataManager>.Instance.XPRatio);
+        UpdateBar(ManagerPersistent<DataManager>.Instance.XPRatio);
 	}
 
 
 
-  void UpdateText(float i)
+  void UpdateBar(float i)
   {
     bar.ClipRect = new Rect(0, 0, i, 1);
   }
