@@ -256,9 +256,9 @@ public class PowerUpsManager : Manager<PowerUpsManager>
     }
 
 
-    public void StartBlinkEffectsCamera(float time, float timesToBlink)
+    public void StartBlinkEffectsCamera(float time, float timeToBlink)
     {
-        StartCoroutine(BlinkEffectsCamera(time, timesToBlink));
+        StartCoroutine(BlinkEffectsCamera(time, timeToBlink));
     }
 
     public void AddMagnet()

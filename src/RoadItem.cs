@@ -17,12 +17,12 @@ public class RoadItem : Recycleble
         // The item is placed 12 path points ahead of the car; Path must hold that many points.
         _pointIndex = Manager<PlayerCarManager>.Instance.Car.CurrPointIndex + 12;
         var pathPoint = Manager<MapManager>.Instance.Path[_pointIndex];
-        var crossPoint = Manager<MapManager>.Instance.GetCrossDir(_pointIndex);
+        var crossDir = Manager<MapManager>.Instance.GetCrossDir(_pointIndex);
 
         // The side of the road is picked at random, with an offset between min and max along the
         // cross direction.
         var f = (UnityEngine.Random.Range(0f, 1f) > 0.5f) ? -1 : 1;
-        var sidePos = f * UnityEngine.Random.Range(min, max) * crossPoint;
+        var sidePos = f * UnityEngine.Random.Range(min, max) * crossDir;
         
         transform.parent = container;
         transform.localPosition = Vector3.zero;
