@@ -49,19 +49,19 @@ public class CollectibleHandler : MonoBehaviour
 
     void FixedUpdate()
     {
-        Vector3 debugPos = transform.position;
+        Vector3 position = transform.position;
 
-        RaycastHit2D hit = Physics2D.BoxCast(debugPos, new Vector2(_movingEntity.Bc.size.x, _movingEntity.Bc.size.y), transform.localEulerAngles.z, Vector2.zero, float.PositiveInfinity, Manager<MapManager>.Instance.playerCarMask);
+        RaycastHit2D playerHit = Physics2D.BoxCast(position, new Vector2(_movingEntity.Bc.size.x, _movingEntity.Bc.size.y), transform.localEulerAngles.z, Vector2.zero, float.PositiveInfinity, Manager<MapManager>.Instance.playerCarMask);
         // The _hitted flag makes sure a pickup is collected only once until EnableIt resets it.
-        if (hit && !_hitted)
+        if (playerHit && !_hitted)
         {
             StartCoroutine(DoCollected(0.5f));
             _hitted = true;
         }
 
-        RaycastHit2D hit1 = Physics2D.BoxCast(debugPos, new Vector2(_movingEntity.Bc.size.x, _movingEntity.Bc.size.y), transform.localEulerAngles.z, Vector2.zero, float.PositiveInfinity, Manager<MapManager>.Instance.trafficMask);
+        RaycastHit2D trafficHit = Physics2D.BoxCast(position, new Vector2(_movingEntity.Bc.size.x, _movingEntity.Bc.size.y), transform.localEulerAngles.z, Vector2.zero, float.PositiveInfinity, Manager<MapManager>.Instance.trafficMask);
         // The pickup turns half transparent while it overlaps a traffic car.
-        if (hit1)
+        if (trafficHit)
         {
             _gfxSprite.color = new Color(1, 1, 1, 0.5f);
         }

@@ -6,7 +6,7 @@ public class SwipeInputForCar : InputForCar
 
     tk2dUIItem uiitem;
     bool _isPressed;
-    float _deltaTime;
+    float _pressDuration;
     Vector2 _touchPosition;
     Vector2 _deltaPosition;
 
@@ -50,7 +50,7 @@ public class SwipeInputForCar : InputForCar
     void OnDown(tk2dUIItem obj)
     {
         _touchPosition = obj.Touch.position;
-        _deltaTime = 0;
+        _pressDuration = 0;
         _isPressed = true;
     }
 
@@ -62,7 +62,7 @@ public class SwipeInputForCar : InputForCar
     {
         if (_isPressed)
         {
-            _deltaTime += Time.deltaTime;
+            _pressDuration += Time.deltaTime;
         }
     }
 }

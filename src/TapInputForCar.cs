@@ -15,10 +15,10 @@ public class TapInputForCar : InputForCar
     public float time = 0.1f;
     void OnEnable()
     {
-        left.OnDown += LeftDoDown;
-        left.OnUp += LeftOnUp;
-        right.OnDown += RightDoDown;
-        right.OnUp += RightDoUp;
+        left.OnDown += LeftDown;
+        left.OnUp += LeftUp;
+        right.OnDown += RightDown;
+        right.OnUp += RightUp;
 
         // The buttons are laid out only when the race starts, after the GUI camera exists.
         Manager<MapManager>.Instance.evtStartRace += StartRace;
@@ -26,10 +26,10 @@ public class TapInputForCar : InputForCar
 
     void OnDisable()
     {
-        left.OnDown -= LeftDoDown;
-        left.OnUp -= LeftOnUp;
-        right.OnDown -= RightDoDown;
-        right.OnUp -= RightDoUp;
+        left.OnDown -= LeftDown;
+        left.OnUp -= LeftUp;
+        right.OnDown -= RightDown;
+        right.OnUp -= RightUp;
 
         if (Manager<MapManager>.Instance != null)
         {
@@ -61,7 +61,7 @@ public class TapInputForCar : InputForCar
         StartCoroutine(FadeSprites(right.transform, 2.5f, 1));
     }
 
-    void RightDoDown()
+    void RightDown()
     {
         _rightIsPress = true;
         // A press before the last routine's wait is over replaces that routine.
@@ -94,7 +94,7 @@ public class TapInputForCar : InputForCar
         }
     }
 
-    void LeftDoDown()
+    void LeftDown()
     {
         _leftIsPress = true;
         if (_leftRoutine != null)
@@ -102,12 +102,12 @@ public class TapInputForCar : InputForCar
         _leftRoutine = StartCoroutine(DoLeftRoutine(time));
     }
 
-    void LeftOnUp()
+    void LeftUp()
     {
         _leftIsPress = false;
     }
 
-    void RightDoUp()
+    void RightUp()
     {
         _rightIsPress = false;
     }
